@@ -1,0 +1,97 @@
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework;
+using ProjArrow.Catalogs;
+using ProjArrow;
+using ProjectTower.texturesheet;
+
+namespace ProjArrow.map.mapGen.mapBuild
+{
+  public class GrassyStockade : MapBuild
+  {
+    public override Map BuildMap(MapGenNode mapGenNode)
+    {
+      Map ret = new Map(mapGenNode);
+
+      // Row 0 and the bottom two rows span the full width.
+      for (int a = 0; a < ret.xUnits * 10; a++)
+      {
+        SetTile(ret, a, 0, -1, 10);
+        SetTile(ret, a, ret.yUnits * 10 - 1, 4, 1);
+
+        SetTile(ret, a, ret.yUnits * 10 - 2, 2, 1);
+      }
+
+      // Side walls stop above the bottom row, which the floor loop already set.
+      for (int a = 0; a < ret.yUnits * 10 - 1; a++)
+      {
+        SetTile(ret, 0, a, 20, 1);
+        SetTile(ret, ret.xUnits * 10 - 1, a, 20, 1);
+      }
+
+      // Fifty random tiles stay off the border walls and the bottom two rows.
+      for (int a = 0; a < 50; a++)
+      {
+        int x = Rand.GetRandomInt(1, ret.xUnits * 10 - 1);
+        int y = Rand.GetRandomInt(2, ret.yUnits * 10 - 2);
+
+        SetTile(ret, x, y, 10, 5);
+      }
+
+      //landing for the egress
+
+      for (int x = ret.xUnits * 5 - 1; x < ret.xUnits * 5 + 1; x++)
+      {
+        for (int y = ret.yUnits * 5 - 1; y < ret.yUnits * 5 + 1; y++)
+        {
+          SetTile(ret, x, y, 0, 1);
+        }
+      }
+
+      // Each true entry opens a door on the left wall at row (a+1)*10-3 with a floor below.
+      if (mapGenNode.lDoor != null)
+      {
+        int sDoorY = -1;
+        for (int a = 0; a < mapGenNode.lDoor.Length; a++)
+        {
+          if (mapGenNode.lDoor[a])
+          {
+            if (sDoorY == -1) sDoorY = a;
+            SetTile(ret, 0, (a + 1) * 10 - 3, 18, 0);
+            SetTile(ret, 0, (a + 1) * 10 - 2, 0, 1);
+          }
+        }
+        // Clears the wall above the first door to a random height. Example: first door 0 gives 10
+        // minus 5 to 9.
+        sDoorY = (sDoorY + 1) * 10 - Rand.GetRandomInt(5, 9);
+        for (int a = 0; a < sDoorY; a++)
+        {
+          SetTile(ret, 0, a, -1, 10);
+        }
+      }
+
+      if (mapGenNode.rDoor != null)
+      {
+        int sDoorY = -1;
+        for (int a = 0; a < mapGenNode.rDoor.Length; a++)
+        {
+          if (mapGenNode.rDoor[a])
+          {
+            if (sDoorY == -1) sDoorY = a;
+            SetTile(ret, ret.xUnits * 10 - 1, (a + 1) * 10 - 3, 18, 0);
+            SetTile(ret, ret.xUnits * 10 - 1, (a + 1) * 10 - 2, 0, 1);
+          }
+        }
+        sDoorY = (sDoorY + 1) * 10 - Rand.GetRandomInt(5, 9);
+        for (int a = 0; a < sDoorY; a++)
+        {
+          SetTile(ret, ret.xUnits * 10 - 1, a, -1, 10);
+        }
+      }
+
+      MakeCopseBG(ret);
+
+      return ret;
+    }
+  }
+
+}

@@ -1,0 +1,34 @@
+using Microsoft.Xna.Framework;
+using ProjArrow.geom;
+using ProjectTower.audio;
+using ProjArrow.particles;
+using ProjArrow.character;
+using ProjArrow.map;
+
+namespace ProjArrow.monsters.monster
+{
+    /// <summary>
+    /// One enemy's stat block. The constructor assigns after base(), so these values override
+    /// whatever the base set.
+    /// </summary>
+    public class Arrowhead : Monster
+    {
+
+        public Arrowhead()
+            : base()
+        {
+            scale = 0.3f;
+            texIdx = 10;
+            defIdx = 6;
+            ai = -1;
+
+            // bloodsplat
+            bloodType = 4;
+            
+            // durability stats
+            maxhp = 100;
+            woodshield = false;
+            canWall = true;
+        }
+    }
+}

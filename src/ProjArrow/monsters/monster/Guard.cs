@@ -1,0 +1,22 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace ProjArrow.monsters.monster
+{
+    public class Guard : Monster
+    {
+        public Guard()
+            : base()
+        {
+            scale = 0.3f;
+            texIdx = 11;
+            defIdx = 7;
+            ai = 0;
+
+            bloodType = 0;
+            // 20 hp, against the Templar's 500.
+            maxhp = 20;
+            woodshield = false;
+        }
+    }
+}

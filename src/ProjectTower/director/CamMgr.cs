@@ -1,0 +1,110 @@
+using System;
+using Microsoft.Xna.Framework;
+using ProjArrow;
+using ProjArrow.map;
+using ProjArrow.character;
+
+
+namespace ProjectTower.director
+{
+  public class CamMgr
+  {
+    public static Vector2 locAddVec;
+
+    public static void Update()
+    {
+      // Reads the aim offset from slot 0 only; the result is overwritten below by the group
+      // midpoint, so only the eased locAddVec persists.
+      Character playerCharacter = ProjArrow.character.CharMgr.character[0];
+
+      Vector2 playerCharacterLocAdd = new Vector2((playerCharacter.face == 1 ? 1 : -1) * 200, -100);
+
+      // Eases locAddVec toward 200 ahead of the facing side and 100 up, closing a frameTime
+      // fraction of the gap each frame.
+      locAddVec = locAddVec + (playerCharacterLocAdd - locAddVec) * Game1.frameTime;
+      Vector2 playerCharacterLoc = playerCharacter.loc + locAddVec;
+
+      // The bounds start at the current scroll, so with no living team-0 character the target
+      // stays where the camera is.
+      Vector2 uber1Loc = ScrollManager.scroll;
+      Vector2 uber2Loc = ScrollManager.scroll;
+      bool first = true;
+      for (int a = 0; a < CharMgr.character.Length; a++)
+      {
+        if (CharMgr.character[a].exists &&
+            CharMgr.character[a].team == 0 &&
+            CharMgr.character[a].hp > 0)
+        {
+          Character p = CharMgr.character[a];
+          // The first qualifying player seeds both corners, so bounds never mix with the scroll
+          // seed once anyone is alive.
+          if (first || p.loc.X < uber1Loc.X) uber1Loc.X = p.loc.X;
+          if (first || p.loc.Y < uber1Loc.Y) uber1Loc.Y = p.loc.Y;
+          if (first || p.loc.X > uber2Loc.X) uber2Loc.X = p.loc.X;
+          if (first || p.loc.Y > uber2Loc.Y) uber2Loc.Y = p.loc.Y;
+          if (first) first = false;
+        }
+      }
+
+      // Camera aims 100 above the midpoint of the players' bounding box.
+      Vector2 playerCharacterLocPlayer = uber1Loc + uber2Loc;
+      playerCharacterLocPlayer /= 2;
+      playerCharacterLocPlayer.Y -= 100;
+
+      playerCharacterLoc = playerCharacterLocPlayer;
+
+      // Zoom runs negative; wider spread makes it more negative, clamped at -15. Example: xdif 900
+      // gives (900-500)/100 = 4, so zoom -14.
+      float zoom = -10;
+      float zoomYLow = 0;
+      float ydif = uber2Loc.Y - uber1Loc.Y;
+      if (ydif > 100)
+      {
+        zoomYLow = (ydif - 100) / 100f;
+      }
+      float zoomXMod = 0;
+      float xdif = uber2Loc.X - uber1Loc.X;
+      if (xdif > 500)
+      {
+        zoomXMod = (xdif - 500) / 100f;
+        // Uses whichever spread, vertical or horizontal, asks for more zoom-out.
+        if (zoomXMod > zoomYLow) zoomYLow = zoomXMod;
+      }
+      zoom -= zoomYLow;
+      if (zoom < -15) zoom = -15;
+      if (QuakeManager.quake > 0)
+      {
+        // Shake displaces the target, not the final scroll, so the 9x easing smooths it.
+        playerCharacterLoc += QuakeManager.quake * Rand.GetRandomVec2(-1, 1, -1, 1) * 550;
+      }
+      ScrollManager.scroll = ScrollManager.scroll + (playerCharacterLoc - ScrollManager.scroll) * Game1.frameTime * 9f;
+      ScrollManager.zoom = ScrollManager.zoom + (zoom - ScrollManager.zoom) * Game1.frameTime;
+      ScrollManager.UpdateCannedValues();
+
+      // Level corners in screen space; map size is xUnits*10 tiles of 200 by yUnits*10 of 150.
+      Vector2 ul = ScrollManager.GetScreenLoc(new Vector2(0, 0));
+      Vector2 lr = ScrollManager.GetScreenLoc(new Vector2(MapMgr.Map().xUnits * 10 * 200f, MapMgr.Map().yUnits * 10 * 150f));
+
+      // Clears NaN before the bounds checks so the clamp arithmetic stays finite.
+      if (Single.IsNaN(ScrollManager.scroll.X)) ScrollManager.scroll.X = 0;
+      if (Single.IsNaN(ScrollManager.scroll.Y)) ScrollManager.scroll.Y = 0;
+
+      // Screen offsets are divided by depth to convert back to scroll units; assumes a 1280x720
+      // view.
+      if (ul.X > 0) ScrollManager.scroll.X += ul.X / ScrollManager.cannedDepth[0]; //keep in bounds
+      if (lr.X < 1280) ScrollManager.scroll.X -= (1280 - lr.X) / ScrollManager.cannedDepth[0]; //keep in bounds
+
+      if (ul.Y > 0) ScrollManager.scroll.Y += ul.Y / ScrollManager.cannedDepth[0]; //keep in bounds
+      if (lr.Y < 720) ScrollManager.scroll.Y -= (720 - lr.Y) / ScrollManager.cannedDepth[0]; //keep in bounds
+
+
+      // During a transition the scroll is blended from the original camera by the transition's
+      // cosine progress, overriding the clamp.
+      if (MapMgr.transMgr.GetDrawOther()) //trans
+      {
+        //trans cam
+        ScrollManager.scroll = (Trig.GetCosProg(MapMgr.transMgr.transFrame) * (ScrollManager.scroll - MapMgr.transMgr.origCamVec)) + MapMgr.transMgr.origCamVec;
+      }
+    }
+  }
+}
