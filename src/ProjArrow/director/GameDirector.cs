@@ -49,7 +49,7 @@ namespace ProjArrow.director
             if (alpha > 0)
             {
                 // No Begin is issued here, so this relies on a sprite batch already being open.
-                CandyKill.SpriteTools.sprite.Draw(Game1.nullTex, new Rectangle(0, 0,
+                SpriteTools.sprite.Draw(Game1.nullTex, new Rectangle(0, 0,
                     (int)ScrollManager.screenSize.X, (int)ScrollManager.screenSize.Y
                     ), new Color(0, 0, 0, alpha));
             }

@@ -121,11 +121,11 @@ namespace ProjArrow.director
             if (alpha > 0)
             {
                 // Opens and closes its own batch, unlike GameDirector.Draw.
-                CandyKill.SpriteTools.BeginAlpha();
-                CandyKill.SpriteTools.sprite.Draw(Game1.nullTex, new Rectangle(0, 0,
+                SpriteTools.BeginAlpha();
+                SpriteTools.sprite.Draw(Game1.nullTex, new Rectangle(0, 0,
                     (int)ScrollManager.screenSize.X, (int)ScrollManager.screenSize.Y
                     ), new Color(0,0,0, alpha));
-                CandyKill.SpriteTools.End();
+                SpriteTools.End();
             }
         }
 

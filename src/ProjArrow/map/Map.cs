@@ -5,10 +5,8 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ProjArrow;
 using ProjArrow.draw;
-using ProjArrow.Builder.map;
 
 using ProjectTower;
-using ProjectTower.drama;
 
 namespace ProjArrow.map
 {

@@ -9,7 +9,6 @@ using ProjArrow.particles.particles.gore;
 using ProjArrow.draw;
 using ProjArrow.character;
 using ProjArrow.map;
-using ProjArrow.item;
 using ProjArrow.director;
 
 namespace ProjArrow.menu

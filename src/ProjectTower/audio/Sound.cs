@@ -76,7 +76,7 @@ namespace ProjectTower.audio
         /// </summary>
         public const float MAX_DIST = 1000000f;
 
-        public static void Play3DSound(string name, Vector2 loc, int range)
+        public static void Play3DSound(string name, Vector2 loc, int range = RANGE_CLOSE)
         {
             // Only the close range is culled by distance; the far range skips this check but still
             // gets the vertical cut below.
@@ -224,7 +224,7 @@ namespace ProjectTower.audio
         /// Same slot logic as Play3DSound, but it uses the voice bank and has no vertical cut, so
         /// only the close-range distance check can drop it.
         /// </summary>
-        internal static void Play3DVox(string name, Vector2 loc, int range)
+        internal static void Play3DVox(string name, Vector2 loc, int range = RANGE_CLOSE)
         {
             if (range == RANGE_CLOSE)//if doing closerange, check for distance
                 if ((loc - ScrollManager.scroll).LengthSquared() > MAX_DIST)//if too far away, abandon play

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using ProjArrow.geom;
 using ProjectTower.audio;
 using ProjArrow.particles;
 using ProjArrow.character;

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework;
-using ProjArrow.Catalogs;
 using ProjArrow;
 using ProjectTower.texturesheet;
 

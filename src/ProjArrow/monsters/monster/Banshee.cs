@@ -1,0 +1,16 @@
+namespace ProjArrow.monsters.monster
+{
+    public class Banshee : Monster
+    {
+        public Banshee()
+        {
+            scale = 0.3f;
+            texIdx = 7;
+            defIdx = 3;
+            ai = 0;
+            bloodType = BLOOD_DUST;
+            maxhp = 100;
+            woodshield = false;
+        }
+    }
+}
