@@ -1,6 +1,7 @@
 using Microsoft.Xna.Framework;
 using ProjArrow.character;
 using ProjArrow.character.def;
+using ProjArrow.map;
 using ProjArrow.monsters;
 using ProjArrow.particles;
 using Xunit;
@@ -200,6 +201,33 @@ namespace ProjArrow.Tests
             Play.Run(1.5f);
             Assert.Equal(Characters.STATE_ON_GROUND, c.state);
             Assert.Equal(Play.FLOOR, c.loc.Y);
+        }
+
+        [Fact]
+        public void DownAndJumpDropThroughALedgeAndAWallIsSlidAndJumpedOff()
+        {
+            // A ledge cell at row 6: its top at 900.
+            MapMgr.Map().colLayer.col[5, 6] = Map.COL_LEDGE;
+            Character c = Play.Spawn(MonsterCatalog.ARROWHEAD, 1100, 1, Characters.FRIENDLY_TEAM);
+            c.loc.Y = 900;
+            Play.Run(0.2f);
+            Assert.Equal(900, c.loc.Y);
+            Play.Press(c, k => { k.keyDown = true; k.keyJump = true; });
+            Play.Run(1);
+            Assert.Equal(Play.FLOOR, c.loc.Y);
+
+            // Running into the right wall in the air: a slide, then a jump off it to the left.
+            c.loc = new Vector2(MapMgr.Map().xUnits * 10 * 200 - 300, 700);
+            c.state = Characters.STATE_JUGGLING;
+            c.traj = Vector2.Zero;
+            c.anim.SetAnimation("drop");
+            c.keys.keyRightRun = true;
+            Play.Run(0.4f);
+            Assert.Equal("wall", c.anim.animName);
+            Assert.True(c.traj.Y <= 100);
+            Play.Press(c, k => { k.keyRightRun = true; k.keyJump = true; });
+            Assert.Equal("wallflip", c.anim.animName);
+            Assert.True(c.traj.X < 0 && c.traj.Y < 0);
         }
 
         [Fact]
