@@ -111,7 +111,7 @@ namespace ProjArrow.character
                 keys.keyLeftRun = true;
             anim.Update(Game1.frameTime);
             update.Update(Game1.frameTime);
-            // Off the ground, lying in "dying" is the dead state; any other animation stands.
+            // Unless airborne, lying in "dying" is the dead state and any other animation stands.
             if (state != Characters.STATE_JUGGLING)
                 state = anim.animName == "dying" ? (int)CHAR_STATE.DEAD : Characters.STATE_ON_GROUND;
         }
