@@ -73,9 +73,17 @@ namespace ProjArrow.character
             c.trigs.UpdateTrigs(c.loc, MonsterCatalog.monster[c.monsterIdx].scale, 1 - c.face, FrameIdx(), c, c.ID, true, false);
         }
 
+        /// <summary>
+        /// The key playing now.
+        /// </summary>
+        public KeyFrame GetKeyFrame()
+        {
+            return Def().GetAnimation(anim).GetKeyFrame(key);
+        }
+
         private int FrameIdx()
         {
-            return Math.Max(Def().GetAnimation(anim).GetKeyFrame(key).frameRef, 0);
+            return Math.Max(GetKeyFrame().frameRef, 0);
         }
 
         /// <summary>
@@ -84,7 +92,7 @@ namespace ProjArrow.character
         private void EnterKey()
         {
             c.trigs.UpdateTrigs(c.loc, MonsterCatalog.monster[c.monsterIdx].scale, 1 - c.face, FrameIdx(), c, c.ID);
-            c.script.DoScript(c, Def().GetAnimation(anim).GetKeyFrame(key));
+            c.script.DoScript(c, GetKeyFrame());
         }
     }
 }

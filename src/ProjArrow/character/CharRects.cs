@@ -26,8 +26,8 @@ namespace ProjArrow.character
         public void Update()
         {
             Monster m = MonsterCatalog.monster[c.monsterIdx];
-            KeyFrame key = CharDefMgr.charDefList[m.defIdx].GetAnimation(c.anim.anim).GetKeyFrame(c.anim.key);
-            Frame frame = CharDefMgr.charDefList[m.defIdx].GetFrame(key.frameRef < 0 ? 0 : key.frameRef);
+            int frameRef = c.anim.GetKeyFrame().frameRef;
+            Frame frame = CharDefMgr.charDefList[m.defIdx].GetFrame(frameRef < 0 ? 0 : frameRef);
             total = 0;
             for (int i = 0; i < frame.parts && total < rect.Length; i++)
             {

@@ -1,7 +1,5 @@
 using System;
 using xCharEdit.Character;
-using ProjArrow.character.def;
-using ProjArrow.monsters;
 
 namespace ProjArrow.character
 {
@@ -60,8 +58,7 @@ namespace ProjArrow.character
 
         public void UpdateGotos(Character c, CharKeys keys)
         {
-            KeyFrame key = CharDefMgr.charDefList[MonsterCatalog.monster[c.monsterIdx].defIdx].GetAnimation(c.anim.anim).GetKeyFrame(c.anim.key);
-            foreach (string line in key.script)
+            foreach (string line in c.anim.GetKeyFrame().script)
             {
                 string[] w = Words(line);
                 switch (w[0])
