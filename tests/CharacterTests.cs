@@ -140,7 +140,8 @@ namespace ProjArrow.Tests
             c.keys.Clear();
             Assert.Equal("strong", c.anim.animName);
             Play.Run(0.3f);
-            Assert.True(candy.hp < 20);
+            // Its two swings take 5 each; the full charge adds 15.
+            Assert.Equal(-5, candy.hp);
             Assert.True(QuakeManager.quake > 0.5f);
             Play.Run(0.3f);
             Assert.Equal("idle", c.anim.animName);

@@ -61,6 +61,10 @@ namespace ProjArrow.Tests
             // Off the grid: columns clamp to the wall at the edge, rows below the map are open.
             Assert.True(CharCols.TestCol(new Vector2(-500, 350), false, false, false));
             Assert.False(CharCols.TestCol(new Vector2(1000, 1600), true, true, false));
+            Assert.Equal(0, CharCols.GetCol(new Vector2(1000, 1600)));
+            // A rising slope in the top row steps up off the grid, where there is no surface.
+            map.colLayer.col[7, 0] = Map.COL_RISE;
+            Assert.Equal(50, CharCols.GetLedgeY(new Vector2(1450, 50), new Vector2(1650, 50)));
             Assert.Equal(Play.FLOOR, CharCols.GetGround(new Vector2(1500, 300)));
         }
 

@@ -15,7 +15,7 @@ namespace ProjArrow.character
             int y = (int)(v.Y / 150f);
 
             // Any point off the grid reads as 0, the same code as an empty tile.
-            if (x >= 0 && y >= 0 && x < map.xUnits * 10 && y < map.yUnits * 10 * 2)
+            if (x >= 0 && y >= 0 && x < map.xUnits * 10 && y < map.yUnits * 10)
             {
                 return map.colLayer.col[x, y];
             }
@@ -320,6 +320,9 @@ namespace ProjArrow.character
                                 return y * 150f; //ledgeCheck
                             break;
                     }
+                    // A step off the top or bottom row leaves the grid, so no surface is found.
+                    if (y < 0 || y >= map.yUnits * 10)
+                        return v.Y;
                     last = map.colLayer.col[x, y];
 
 

@@ -55,12 +55,17 @@ namespace ProjArrow.character
                 ylim = c.loc.Y - upLim;
 
             hangLoc = c.loc;
-            // Stepping upward 20 to 30 units per iteration; stops at the first solid cell or above
-            // the map top, so the target never lies inside a wall.
+            // Stepping upward 20 to 30 units per iteration; stops a step short of the first solid
+            // cell, or above the map top, so the target never lies inside a wall.
             while (hangLoc.Y > ylim)
             {
                 hangLoc.Y -= yint;
-                if (CharCols.TestCol(hangLoc, false, false, false) || hangLoc.Y < 0)
+                if (CharCols.TestCol(hangLoc, false, false, false))
+                {
+                    hangLoc.Y += yint;
+                    break;
+                }
+                if (hangLoc.Y < 0)
                     break;
             }
 

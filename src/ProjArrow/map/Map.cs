@@ -285,10 +285,10 @@ namespace ProjArrow.map
         }
         public bool TestCol(Vector3 loc)
         { // test to see if the point represented in loc param collides with anything on this map
-            // Z is ignored. Cell indices come from integer division of the world position, so X
-            // 450 gives column 2 and Y 320 gives row 2.
-            int cellLocX = (int)(loc.X / CELL_WIDTH);
-            int cellLocY = (int)(loc.Y / CELL_HEIGHT);
+            // Z is ignored. Cell indices are the world position divided and rounded down, so X
+            // 450 gives column 2, Y 320 gives row 2 and X -50 gives column -1.
+            int cellLocX = (int)System.Math.Floor(loc.X / CELL_WIDTH);
+            int cellLocY = (int)System.Math.Floor(loc.Y / CELL_HEIGHT);
 
             // Anything outside the grid counts as a hit, so callers treat the map edge as a wall.
             if (cellLocX < 0 || cellLocY < 0 || cellLocX >= xUnits * CELLS_PER_UNIT || cellLocY >= yUnits * CELLS_PER_UNIT)

@@ -223,12 +223,12 @@ namespace ProjArrow.map.mapGen
             #region make tents
             Vector2 tlTent = map.GetTL(6);
             Vector2 brTent = map.GetBR(6);
-            // Blocks every 280 across layer 6, lifted 90 to 120 above its bottom.
+            // Tents every 280 across layer 6, lifted 90 to 120 above its bottom.
             int tentCount = (int)((brTent.X - tlTent.X) / 280);
             for (int i = 0; i <=tentCount; i++)
             {
                 float x = (float)i / (float)tentCount * (brTent.X - tlTent.X) + tlTent.X;
-                AddSeg(map, 6, new Vector2(x, brTent.Y-Rand.GetRandomFloat(90,120)), new Vector2(1, 1), Rand.GetRandomFloat(-0.1f, 0.1f), Rand.CoinToss(0.5f), 4, FOREST_GRASSBLOCK);
+                AddSeg(map, 6, new Vector2(x, brTent.Y-Rand.GetRandomFloat(90,120)), new Vector2(1, 1), Rand.GetRandomFloat(-0.1f, 0.1f), Rand.CoinToss(0.5f), 4, FOREST_TENT);
 
             }
             #endregion

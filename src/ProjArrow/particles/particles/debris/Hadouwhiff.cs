@@ -21,8 +21,8 @@ namespace ProjArrow.particles.particles.debris
             // size is reused as speed (0–1000) and replaces the size argument.
             p.size = Rand.GetRandomFloat(0,1000);
 
-            // The direction is the incoming trajectory's angle ±0.2. traj is then negated, so the
-            // whiff moves opposite to the given trajectory.
+            // The direction is the incoming trajectory's angle ±0.2. Trig.GetAngle measures the
+            // opposite vector, so the negated traj moves the whiff along the given trajectory.
             p.rotation = Trig.GetAngle(new Vector2(0, 0), p.traj) + Rand.GetRandomFloat(-.2f, .2f);
 
             p.traj = new Vector2((float)Math.Cos(p.rotation), (float)Math.Sin(p.rotation)) * -p.size;

@@ -221,8 +221,12 @@ namespace ProjArrow.particles.particles.hit
                             if (c.monsterIdx == 0 && damage < 20)
                                 damage = 20;
 
+                            // charged attacks add damage
+                            if (CharMgr.character[p.owner].update.chargeVal > 0.5f)
+                                damage += 15 * CharMgr.character[p.owner].update.chargeVal;
+
                             // Hp and poise drop by the same amount: 5, or at least 20 when
-                            // monsterIdx is 0.
+                            // monsterIdx is 0, plus the charge bonus.
                             c.hp -= damage;
                             c.poise -= damage;
                             c.lastHitBy = p.owner;
@@ -313,10 +317,6 @@ namespace ProjArrow.particles.particles.hit
                             {
                                 poised = true;
                             }
-
-                            // charged attacks add damage
-                            if (CharMgr.character[p.owner].update.chargeVal > 0.5f)
-                                damage += 15 * CharMgr.character[p.owner].update.chargeVal;
 
                             // Same ±250 knockback as a block.
                             c.traj.X += (c.face - 0.5f) * -500;
