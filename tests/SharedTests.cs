@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using ProjectTower.hud;
 using Xunit;
 
 namespace ProjArrow.Tests
@@ -49,6 +51,25 @@ namespace ProjArrow.Tests
                 Assert.True(Rand.CoinToss(1));
             }
             Assert.Equal(new HashSet<int> { 9, 10, 11 }, seen);
+        }
+
+        [Fact]
+        public void FittedTextTakesTheTintAndOnlyIconsStayWhite()
+        {
+            GraphicsDevice device = GameFixture.game.GraphicsDevice;
+            RenderTarget2D target = new RenderTarget2D(device, 100, 100);
+            Color[] pixel = new Color[1];
+            foreach (char glyph in new[] { '6', Text.CHAR_B })
+            {
+                device.SetRenderTarget(target);
+                device.Clear(Color.Transparent);
+                SpriteTools.BeginAlpha();
+                Text.DrawText(new System.Text.StringBuilder(glyph.ToString()), new Vector2(10, 50), Color.Black, 1, 0, 1000);
+                SpriteTools.End();
+                device.SetRenderTarget(null);
+                target.GetData(0, new Rectangle(30, 50, 1, 1), pixel, 0, 1);
+                Assert.Equal(glyph == '6' ? Color.Black : Color.White, pixel[0]);
+            }
         }
     }
 }

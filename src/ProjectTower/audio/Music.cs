@@ -69,7 +69,7 @@ namespace ProjectTower.audio
                     return;
                 for (int a = 0; a < library.Length; a++)
                 {
-                    Cue c = library[i].cue;
+                    Cue c = library[a].cue;
                     if (c != null)
                     {
                         if (c.IsPlaying)

@@ -98,9 +98,11 @@ namespace ProjectTower.audio
                     cueBank[a].cue.Play();
                     return;
                 }
-                // A finished cue is replaced by a fresh one from GetCue rather than replayed.
+                // A finished cue is disposed and replaced by a fresh one from GetCue rather than
+                // replayed.
                 if (!cueBank[a].cue.IsPlaying)
                 {
+                    cueBank[a].cue.Dispose();
                     cueBank[a].Set(sound.GetCue(name), loc);
                     cueBank[a].Update();
                     cueBank[a].cue.Play();
@@ -240,6 +242,7 @@ namespace ProjectTower.audio
                 }
                 if (!cueBank[a].cue.IsPlaying)
                 {
+                    cueBank[a].cue.Dispose();
                     cueBank[a].Set(voxSound.GetCue(name), loc);
                     cueBank[a].Update();
                     cueBank[a].cue.Play();

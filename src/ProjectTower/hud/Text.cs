@@ -700,10 +700,10 @@ namespace ProjectTower.hud {
 					if(s[c]>=CHAR_FIRST_SPECIAL) {
 						r = GetSpecialRect(s[c]);
 					}
-					// Cells in the icon block (x from 512, y below 1024) are drawn white with the
-					// caller's alpha, so icons keep their own colors. Glyphs from the other blocks
-					// take the tint.
-					SpriteTools.sprite.Draw(texture,loc,r,(r.X>=512&&r.Y<1024) ? new Color(255,255,255,(int)color.A) : color,0f,new Vector2(0f,32f),size*new Vector2(modifier,1)*.66f,SpriteEffects.None,1f);
+					// Special characters from the icon block (x from 512, y below 1024) are drawn
+					// white with the caller's alpha, so icons keep their own colors. ASCII glyphs
+					// and the other blocks take the tint.
+					SpriteTools.sprite.Draw(texture,loc,r,(s[c]>=CHAR_FIRST_SPECIAL&&r.X>=512&&r.Y<1024) ? new Color(255,255,255,(int)color.A) : color,0f,new Vector2(0f,32f),size*new Vector2(modifier,1)*.66f,SpriteEffects.None,1f);
 					loc.X += GetLength(s[c])*size*modifier;
 				}
 			}
