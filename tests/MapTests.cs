@@ -79,11 +79,11 @@ namespace ProjArrow.Tests
             Game1.frameTime = Play.DT;
 
             MapMgr.Update();
-            Assert.True(MapMgr.transMgr.GetMoveLeftt(player));
+            Assert.True(MapMgr.transMgr.GetMoveLeft(player));
             MapMgr.Update();
             Assert.Equal(MapMgr.Map().xUnits * 10 * World1Map.MAP_SCALE_ACTUAL - 64, player.loc.X);
             Assert.True(MapMgr.transMgr.GetDrawOther());
-            Assert.True(MapMgr.transMgr.GetMoveLeftt(player));
+            Assert.True(MapMgr.transMgr.GetMoveLeft(player));
             Assert.True(MapMgr.transMgr.GetMainAlpha() < 0.1f);
 
             player.keys.Clear();

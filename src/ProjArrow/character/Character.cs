@@ -107,7 +107,7 @@ namespace ProjArrow.character
                 ai.Update();
             if (MapMgr.transMgr.GetMoveRight(this))
                 keys.keyRightRun = true;
-            if (MapMgr.transMgr.GetMoveLeftt(this))
+            if (MapMgr.transMgr.GetMoveLeft(this))
                 keys.keyLeftRun = true;
             anim.Update(Game1.frameTime);
             update.Update(Game1.frameTime);

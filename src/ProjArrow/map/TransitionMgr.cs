@@ -117,7 +117,7 @@ namespace ProjArrow.map
         /// <summary>
         /// Mirror of GetMoveRight for leftward exits.
         /// </summary>
-        public bool GetMoveLeftt(Character c)
+        public bool GetMoveLeft(Character c)
         {
             if (transOwner != c.ID)
                 return false;
