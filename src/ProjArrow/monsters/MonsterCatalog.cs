@@ -16,13 +16,6 @@ namespace ProjArrow.monsters
         public const int GUARD_3 = 7;
         public const int GUARD_4 = 8;
 
-        // The names HitManager reads: the players, the candy guards and Big Candy.
-        public const int MON_KEYS = ARROWHEAD;
-        public const int MON_CANDIDATE = GUARD;
-        public const int MON_FASTY = GUARD_2;
-        public const int MON_BTANK = GUARD_3;
-        public const int MON_TANK = GUARD_4;
-
         /// <summary>
         /// Must equal the highest index above plus one; adding a type means raising this and
         /// filling its slot in Init.

@@ -87,9 +87,9 @@ namespace ProjArrow.particles.particles.hit
                                 break;
                         }
 
-                        // Starts as HIT_SLASH_UP (0), so a hit that is not classified below plays
+                        // Starts as HIT_SLASH_UP, so a hit that is not classified below plays
                         // the "hit" animation.
-                        int hitFace = 0;
+                        int hitFace = HIT_SLASH_UP;
                         float damage = 5;
                         bool block = false;
                         bool staggering = false;
@@ -218,7 +218,7 @@ namespace ProjArrow.particles.particles.hit
                         {
 
                             // cap damage on coop mode
-                            if (c.monsterIdx == 0 && damage < 20)
+                            if (c.monsterIdx == MonsterCatalog.ARROWHEAD && damage < 20)
                                 damage = 20;
 
                             // charged attacks add damage
@@ -226,7 +226,7 @@ namespace ProjArrow.particles.particles.hit
                                 damage += 15 * CharMgr.character[p.owner].update.chargeVal;
 
                             // Hp and poise drop by the same amount: 5, or at least 20 when
-                            // monsterIdx is 0, plus the charge bonus.
+                            // the target is a player, plus the charge bonus.
                             c.hp -= damage;
                             c.poise -= damage;
                             c.lastHitBy = p.owner;
@@ -239,15 +239,15 @@ namespace ProjArrow.particles.particles.hit
                                 // silent.
                                 switch (c.monsterIdx)
                                 {
-                                    case MonsterCatalog.MON_CANDIDATE:
-                                    case MonsterCatalog.MON_TANK:
-                                    case MonsterCatalog.MON_FASTY:
+                                    case MonsterCatalog.GUARD:
+                                    case MonsterCatalog.GUARD_4:
+                                    case MonsterCatalog.GUARD_2:
                                         Sound.Play3DVox("candydie", c.loc);
                                         break;
-                                    case MonsterCatalog.MON_BTANK:
+                                    case MonsterCatalog.GUARD_3:
                                         Sound.Play3DVox("bigcandydie", c.loc);
                                         break;
-                                    case MonsterCatalog.MON_KEYS:
+                                    case MonsterCatalog.ARROWHEAD:
                                         switch (c.keyIdx)
                                         {
                                             case 0:
@@ -272,23 +272,23 @@ namespace ProjArrow.particles.particles.hit
 
                                 switch (c.monsterIdx)
                                 {
-                                    case MonsterCatalog.MON_CANDIDATE:
-                                    case MonsterCatalog.MON_TANK:
-                                    case MonsterCatalog.MON_FASTY:
-                                        // Candy enemies voice pain on about one hit in five. Keys
-                                        // characters voice every hit.
+                                    case MonsterCatalog.GUARD:
+                                    case MonsterCatalog.GUARD_4:
+                                    case MonsterCatalog.GUARD_2:
+                                        // Candy enemies voice pain on about one hit in five. Players
+                                        // voice every hit.
                                         if (Rand.CoinToss(0.2f))
                                         {
                                             Sound.Play3DVox("candyhit", c.loc);
                                         }
                                         break;
-                                    case MonsterCatalog.MON_BTANK:
+                                    case MonsterCatalog.GUARD_3:
                                         if (Rand.CoinToss(0.2f))
                                         {
                                             Sound.Play3DVox("bigcandyhit", c.loc);
                                         }
                                         break;
-                                    case MonsterCatalog.MON_KEYS:
+                                    case MonsterCatalog.ARROWHEAD:
                                         switch(c.keyIdx)
                                         {
                                             case 0:
@@ -376,11 +376,11 @@ namespace ProjArrow.particles.particles.hit
                             }
 
                             // big tanks are only launched once dead
-                            bool grabbable = c.monsterIdx == MonsterCatalog.MON_BTANK;
+                            bool bigTank = c.monsterIdx == MonsterCatalog.GUARD_3;
 
                             // Grab and launch effects apply to every target except big tanks, and
                             // to big tanks only once their hp is zero or below.
-                            if (!grabbable || c.hp <= 0)
+                            if (!bigTank || c.hp <= 0)
                             {
                                 switch (p.type)
                                 {
@@ -440,7 +440,7 @@ namespace ProjArrow.particles.particles.hit
                                         break;
                                 }
 
-                                if (grabbable)
+                                if (bigTank)
                                 {
                                     // big tanks don't fly high when juggled
                                     if (c.state == Characters.STATE_JUGGLING && c.traj.Y < -500)
@@ -452,10 +452,10 @@ namespace ProjArrow.particles.particles.hit
                             }
 
 
-                            // launch dead keys
-                            if (c.monsterIdx == MonsterCatalog.MON_KEYS && c.hp <= 0)
+                            // launch dead players
+                            if (c.monsterIdx == MonsterCatalog.ARROWHEAD && c.hp <= 0)
                             {
-                                // A dead keys character is always launched, even if poised: 450 up
+                                // A dead player is always launched, even if poised: 450 up
                                 // and ±200 away from its facing. This replaces any earlier
                                 // velocity from this hit.
                                 c.anim.SetAnimation("jhit");
@@ -483,13 +483,13 @@ namespace ProjArrow.particles.particles.hit
             float h = 140;
 
             // tank
-            if (c.monsterIdx == MonsterCatalog.MON_BTANK)
+            if (c.monsterIdx == MonsterCatalog.GUARD_3)
             {
                 h = 240;
             }
 
             // fastie
-            if (c.monsterIdx == MonsterCatalog.MON_FASTY)
+            if (c.monsterIdx == MonsterCatalog.GUARD_2)
             {
                 h = 180;
             }
