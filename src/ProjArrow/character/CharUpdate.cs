@@ -3,6 +3,7 @@ namespace ProjArrow.character
     using Microsoft.Xna.Framework;
     using ProjArrow.map;
     using ProjArrow.monsters;
+    using ProjArrow.particles;
     using System;
 
     public class CharUpdate
@@ -1136,7 +1137,7 @@ namespace ProjArrow.character
 
                     for (int i = 0; i < 100; i++)
                         Game1.pMan.AddParticle
-                            (Rand.CoinToss(0.6f) ? PEffect.RockCandySplintersBig : PEffect.RockCandySplinters,
+                            (Rand.CoinToss(0.6f) ? PType.GLOW_PIECE : PType.PIECE,
                             loc,
                             Rand.GetRandomVec2(-1f, 1f, -1f, 1f) * new Vector2(1600, 2400),
                             Rand.GetRandomFloat(0.25f, 1) * (c.monsterIdx == 7 ? 2 : 1),

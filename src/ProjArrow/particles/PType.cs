@@ -48,11 +48,6 @@ namespace ProjArrow.particles
         };
     }
 
-    public enum PARTICLE_CATALOG
-    {
-        DIRT = PType.DUST
-    }
-
     /// <summary>
     /// The two drawing passes: BACK blends as colours are, FRONT adds light (SpriteTools).
     /// </summary>
@@ -60,17 +55,5 @@ namespace ProjArrow.particles
     {
         BACK = 0,
         FRONT = 1
-    }
-}
-
-namespace ProjArrow
-{
-    /// <summary>
-    /// Effect names for catalog ids, here where CharUpdate reads them.
-    /// </summary>
-    public class PEffect
-    {
-        public const int RockCandySplinters = ProjArrow.particles.PType.PIECE;
-        public const int RockCandySplintersBig = ProjArrow.particles.PType.GLOW_PIECE;
     }
 }

@@ -1,7 +1,7 @@
 namespace ProjArrow.particles.particles.debris
 {
     /// <summary>
-    /// An almost invisible falling emitter that leaves a trail of DIRT particles.
+    /// An almost invisible falling emitter that leaves a trail of dirt (PType.DUST).
     /// </summary>
     class DustFarm : BaseParticle
     {
@@ -34,7 +34,7 @@ namespace ProjArrow.particles.particles.debris
             {
                 // Dirt size shrinks with the remaining frame. For example size 1, frame 1.5 and
                 // roll 0.5 give 1.25.
-                Game1.pMan.AddParticle((int)PARTICLE_CATALOG.DIRT, p.loc + Rand.GetRandomVec2(-30.0f, 30.0f, -30.0f, 30.0f), Rand.GetRandomVec2(-50.0f, 50.0f, -50.0f, 50.0f), Rand.GetRandomFloat(0.5f, 1.0f) * p.size * p.frame + 0.5f, 0, 0, p.owner);
+                Game1.pMan.AddParticle(PType.DUST, p.loc + Rand.GetRandomVec2(-30.0f, 30.0f, -30.0f, 30.0f), Rand.GetRandomVec2(-50.0f, 50.0f, -50.0f, 50.0f), Rand.GetRandomFloat(0.5f, 1.0f) * p.size * p.frame + 0.5f, 0, 0, p.owner);
             }
         }
 
