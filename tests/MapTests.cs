@@ -81,7 +81,7 @@ namespace ProjArrow.Tests
             MapMgr.Update();
             Assert.True(MapMgr.transMgr.GetMoveLeft(player));
             MapMgr.Update();
-            Assert.Equal(MapMgr.Map().xUnits * 10 * World1Map.MAP_SCALE_ACTUAL - 64, player.loc.X);
+            Assert.Equal(MapMgr.Map().xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH - 64, player.loc.X);
             Assert.True(MapMgr.transMgr.GetDrawOther());
             Assert.True(MapMgr.transMgr.GetMoveLeft(player));
             Assert.True(MapMgr.transMgr.GetMainAlpha() < 0.1f);

@@ -55,8 +55,8 @@ namespace ProjArrow.map
                             transFrame = 0;
                             transOwner = i;
                         }
-                        // Map width in world units is xUnits * 10 * MAP_SCALE_ACTUAL.
-                        if (c.loc.X > map.xUnits * 10 * World1Map.MAP_SCALE_ACTUAL - 32 && c.keys.keyRightRun)
+                        // Map width in world units is xUnits * CELLS_PER_UNIT * CELL_WIDTH.
+                        if (c.loc.X > map.xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH - 32 && c.keys.keyRightRun)
                         {
                             transMode = TRANS_RIGHT_OUT;
                             transFrame = 0;
@@ -205,7 +205,7 @@ namespace ProjArrow.map
         }
 
         /// <summary>
-        /// Map grid cells are 10 * MAP_SCALE_ACTUAL wide and 0.75 of that tall. The target cell is
+        /// A world grid cell is one map unit, CELLS_PER_UNIT map cells each way. The target cell is
         /// one column past the exited edge, at the character's row, in world coordinates.
         /// </summary>
         void MapTransition(Character c, Map map)
@@ -213,8 +213,8 @@ namespace ProjArrow.map
             int oldX = map.worldX;
             int oldY = map.worldY;
 
-            int newX = (int)(c.loc.X / (World1Map.MAP_SCALE_ACTUAL * 10));
-            int newY = (int)(c.loc.Y / (World1Map.MAP_SCALE_ACTUAL * 0.75f * 10));
+            int newX = (int)(c.loc.X / (Map.CELL_WIDTH * Map.CELLS_PER_UNIT));
+            int newY = (int)(c.loc.Y / (Map.CELL_HEIGHT * Map.CELLS_PER_UNIT));
             
             if (newX < 0)
             {
@@ -257,7 +257,7 @@ namespace ProjArrow.map
                     
                     // Re-bases Y into the new map's frame. If the old map sits at worldY 2 and the
                     // new one at 1, Y grows by one cell height.
-                    c.loc.Y += ((map.worldY - m.worldY) * (World1Map.MAP_SCALE_ACTUAL * 0.75f) * 10);
+                    c.loc.Y += ((map.worldY - m.worldY) * Map.CELL_HEIGHT * Map.CELLS_PER_UNIT);
                     break;
                 }
             }
@@ -279,7 +279,7 @@ namespace ProjArrow.map
             // Where the old map is drawn relative to the new one. Leaving a 3-wide map at worldX 0
             // for one at worldX 3 gives xDiff -3, which draws the old map three cell widths to the
             // left.
-            otherMapOffset = new Vector2(xDiff * 10 * World1Map.MAP_SCALE_ACTUAL, yDiff * 10 * (World1Map.MAP_SCALE_ACTUAL * 0.75f));
+            otherMapOffset = new Vector2(xDiff * Map.CELLS_PER_UNIT * Map.CELL_WIDTH, yDiff * Map.CELLS_PER_UNIT * Map.CELL_HEIGHT);
             // Camera position expressed in the new map's coordinates, taken before the scroll
             // snaps.
             origCamVec = ScrollManager.scroll + otherMapOffset;
@@ -287,7 +287,7 @@ namespace ProjArrow.map
             if (transMode == TRANS_LEFT_OUT)
             {
                 // 64 from the right edge, outside the 32-unit right trigger zone.
-                c.loc.X = MapMgr.Map().xUnits * World1Map.MAP_SCALE_ACTUAL * 10 - 64;
+                c.loc.X = MapMgr.Map().xUnits * Map.CELL_WIDTH * Map.CELLS_PER_UNIT - 64;
                 ScrollManager.scroll = c.loc;
             }
 
