@@ -83,9 +83,9 @@ namespace ProjArrow.character
 
                     Microsoft.Xna.Framework.Vector2 partLoc = part.location * scale + loc;
                     Microsoft.Xna.Framework.Vector2 partScale = part.scaling * scale;
-                    bool flip = false;
+                    bool flipMatchesFace = false;
                     if ((face == (int)PART_FACE.RIGHT && part.flip == (int)PART_FLIP.POSITIVE) || (face == (int)PART_FACE.LEFT && part.flip == (int)PART_FLIP.NEGATIVE))
-                        flip = true;
+                        flipMatchesFace = true;
                     if (face == (int)PART_FACE.LEFT)
                     {
                         rot = -rot;
@@ -146,9 +146,9 @@ namespace ProjArrow.character
                         // Converts the sheet-space origin to be relative to dRect.
                         origin.X -= dRect.X;
                         origin.Y -= dRect.Y;
-                        // Without flip the sprite is drawn with FlipHorizontally, so the origin is
-                        // mirrored to match.
-                        if (!flip)
+                        // Unless flipMatchesFace, the sprite is drawn with FlipHorizontally, so the
+                        // origin is mirrored to match.
+                        if (!flipMatchesFace)
                             origin.X = dRect.Width - origin.X;
 
                         bool isCloak = false;
@@ -157,7 +157,7 @@ namespace ProjArrow.character
                             isCloak = true;
 
                         if (!isCloak)
-                            SpriteTools.sprite.Draw(tex, partLoc, dRect, col, rot, origin, partScale, flip ? Microsoft.Xna.Framework.Graphics.SpriteEffects.None : Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally, 1.0f);
+                            SpriteTools.sprite.Draw(tex, partLoc, dRect, col, rot, origin, partScale, flipMatchesFace ? Microsoft.Xna.Framework.Graphics.SpriteEffects.None : Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally, 1.0f);
                     }
                     else if (part.idx >= 1000)
                     {

@@ -74,14 +74,14 @@ namespace ProjArrow.character
                     }
                     // True when facing and part flip agree (0 and 0, or 1 and 1). It keeps the X
                     // scaling positive for arcs and particles.
-                    bool godTheyreegged = false;
+                    bool flipMatchesFace = false;
                     if (face == 0 && part.flip == 0)
                     {
-                        godTheyreegged = true;
+                        flipMatchesFace = true;
                     }
                     if (face == 1 && part.flip == 1)
                     {
-                        godTheyreegged = true;
+                        flipMatchesFace = true;
                     }
                     int partIdx = part.idx - 1000; // zero based trigger index
 
@@ -127,10 +127,10 @@ namespace ProjArrow.character
                                     case 3:
                                     case 4:
                                     case 5:
-                                        HitManager.AddArc(particleLoc, new Vector2(godTheyreegged ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, part.rotation, c.ID, 5, c.ID);
+                                        HitManager.AddArc(particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, part.rotation, c.ID, 5, c.ID);
                                         break;
                                 }
-                                Game1.pMan.AddParticle(5, particleLoc, new Vector2(godTheyreegged ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, 0, part.rotation, partIdx, c.ID);
+                                Game1.pMan.AddParticle(5, particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, 0, part.rotation, partIdx, c.ID);
                                 // Voice by monster type. Monster 0 picks by keyIdx 0 to 3, and
                                 // other types play nothing.
                                 switch (c.monsterIdx)

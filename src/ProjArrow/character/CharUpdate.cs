@@ -389,18 +389,18 @@ namespace ProjArrow.character
                     if (c.keys.keyJump)
                     {
                         //down + z: drop from platform
-                        bool inQuicksand = false;
+                        bool onLedge = false;
 
                         // Collision types 5 to 7 one unit below the feet count as droppable ground
                         // here; down plus jump on them drops through instead of jumping.
                         switch (CharCols.GetCol(c.loc + new Vector2(0, 1)))
                         {
                             case 5: case 6: case 7:
-                                inQuicksand = true;
+                                onLedge = true;
                                 break;
                         }
 
-                        if (c.keys.keyDown && inQuicksand != false)
+                        if (c.keys.keyDown && onLedge)
                         {
                             c.anim.SetAnimation("fly");
                             c.state = 1;
@@ -570,7 +570,7 @@ namespace ProjArrow.character
                         }
 
                         //make the float motion at advance and retreat status
-                        float key6 = 0.0f;
+                        float shieldStep = 0.0f;
 
                         //charging and turning
                         if (c.keys.keyRightRun)
@@ -580,7 +580,7 @@ namespace ProjArrow.character
                             else
                                 c.anim.SetAnimation("shieldret");
 
-                            key6 = 0.5f;
+                            shieldStep = 0.5f;
                         }
                         else if (c.keys.keyLeftRun)
                         {
@@ -589,7 +589,7 @@ namespace ProjArrow.character
                             else
                                 c.anim.SetAnimation("shieldret");
 
-                            key6 = 0.5f;
+                            shieldStep = 0.5f;
                         }
                         else
                         {
@@ -599,12 +599,12 @@ namespace ProjArrow.character
                         // Shield step speed is half of 400; the sign follows the facing, then is
                         // reversed for a retreat so it moves backward.
                         if (c.face == 0)
-                            key6 *= -1;
+                            shieldStep *= -1;
 
                         if (c.anim.animName == "shieldret")
-                            key6 *= -1;
+                            shieldStep *= -1;
                         
-                        c.traj.X += (key6 * 400 - c.traj.X) * Game1.frameTime * 50;
+                        c.traj.X += (shieldStep * 400 - c.traj.X) * Game1.frameTime * 50;
 
 
                         break;
@@ -948,9 +948,8 @@ namespace ProjArrow.character
 
                 move.Y /= steps;
 
-                // The name aside, this is true when moving down; it is passed to the collision
-                // tests.
-                bool up = (c.traj.Y > 0);
+                // True when moving down; it is passed to the collision tests.
+                bool falling = (c.traj.Y > 0);
 
                 // move by small steps
                 for (int j = 0; j < steps; j++)
@@ -969,7 +968,7 @@ namespace ProjArrow.character
                             (((int)(pLoc.Y / 150)) !=
                              ((int)(c.loc.Y / 150)));
 
-                        if (CharCols.TestCol(c.loc, up, forceUp, false))
+                        if (CharCols.TestCol(c.loc, falling, forceUp, false))
                         {
                             Land(true);
                             int col2 = CharCols.GetGroundCol(c);
@@ -999,9 +998,9 @@ namespace ProjArrow.character
                         // Rising stops when either top corner, 50 to each side and 80 above, meets
                         // something.
                         if ((CharCols.TestCol
-                                (c.loc + new Vector2(-SIDE_BOUND, -TOP_BOUND), up, false, false)) ||
+                                (c.loc + new Vector2(-SIDE_BOUND, -TOP_BOUND), falling, false, false)) ||
                             (CharCols.TestCol
-                                (c.loc + new Vector2(SIDE_BOUND, -TOP_BOUND), up, false, false)))
+                                (c.loc + new Vector2(SIDE_BOUND, -TOP_BOUND), falling, false, false)))
                         {
                             c.loc.Y = pLoc.Y; // emergency stop before wall stuckage
                             break;

@@ -265,16 +265,12 @@ namespace ProjArrow.map
             // scroll to proper position
             Map newMap = MapMgr.Map();
 
-            // oldRect holds the new map and newRect the old one. That makes xDiff and yDiff equal
-            // old minus new world position.
-            Rectangle oldRect = new Rectangle(newMap.worldX, newMap.worldY, newMap.xUnits, newMap.yUnits);
-            Rectangle newRect = new Rectangle(oldMap.worldX, oldMap.worldY, oldMap.xUnits, oldMap.yUnits);
+            // xDiff and yDiff are the old minus the new world position.
+            Rectangle newRect = new Rectangle(newMap.worldX, newMap.worldY, newMap.xUnits, newMap.yUnits);
+            Rectangle oldRect = new Rectangle(oldMap.worldX, oldMap.worldY, oldMap.xUnits, oldMap.yUnits);
 
-            int xDiff = 0;
-            int yDiff = 0;
-
-            xDiff = newRect.X - oldRect.X;
-            yDiff = newRect.Y - oldRect.Y;
+            int xDiff = oldRect.X - newRect.X;
+            int yDiff = oldRect.Y - newRect.Y;
 
             // Where the old map is drawn relative to the new one. Leaving a 3-wide map at worldX 0
             // for one at worldX 3 gives xDiff -3, which draws the old map three cell widths to the

@@ -26,8 +26,8 @@ namespace ProjectTower.director
 
       // The bounds start at the current scroll, so with no living team-0 character the target
       // stays where the camera is.
-      Vector2 uber1Loc = ScrollManager.scroll;
-      Vector2 uber2Loc = ScrollManager.scroll;
+      Vector2 minLoc = ScrollManager.scroll;
+      Vector2 maxLoc = ScrollManager.scroll;
       bool first = true;
       for (int a = 0; a < CharMgr.character.Length; a++)
       {
@@ -38,16 +38,16 @@ namespace ProjectTower.director
           Character p = CharMgr.character[a];
           // The first qualifying player seeds both corners, so bounds never mix with the scroll
           // seed once anyone is alive.
-          if (first || p.loc.X < uber1Loc.X) uber1Loc.X = p.loc.X;
-          if (first || p.loc.Y < uber1Loc.Y) uber1Loc.Y = p.loc.Y;
-          if (first || p.loc.X > uber2Loc.X) uber2Loc.X = p.loc.X;
-          if (first || p.loc.Y > uber2Loc.Y) uber2Loc.Y = p.loc.Y;
+          if (first || p.loc.X < minLoc.X) minLoc.X = p.loc.X;
+          if (first || p.loc.Y < minLoc.Y) minLoc.Y = p.loc.Y;
+          if (first || p.loc.X > maxLoc.X) maxLoc.X = p.loc.X;
+          if (first || p.loc.Y > maxLoc.Y) maxLoc.Y = p.loc.Y;
           if (first) first = false;
         }
       }
 
       // Camera aims 100 above the midpoint of the players' bounding box.
-      Vector2 playerCharacterLocPlayer = uber1Loc + uber2Loc;
+      Vector2 playerCharacterLocPlayer = minLoc + maxLoc;
       playerCharacterLocPlayer /= 2;
       playerCharacterLocPlayer.Y -= 100;
 
@@ -57,13 +57,13 @@ namespace ProjectTower.director
       // gives (900-500)/100 = 4, so zoom -14.
       float zoom = -10;
       float zoomYLow = 0;
-      float ydif = uber2Loc.Y - uber1Loc.Y;
+      float ydif = maxLoc.Y - minLoc.Y;
       if (ydif > 100)
       {
         zoomYLow = (ydif - 100) / 100f;
       }
       float zoomXMod = 0;
-      float xdif = uber2Loc.X - uber1Loc.X;
+      float xdif = maxLoc.X - minLoc.X;
       if (xdif > 500)
       {
         zoomXMod = (xdif - 500) / 100f;

@@ -65,7 +65,7 @@ namespace ProjectTower.hud {
 		public const char CHAR_DEF_ACID=((char)'ɒ');
 		public const char CHAR_LEECH=((char)'ɓ');
 		public const char CHAR_KNOCKBACK=((char)'ɔ');
-		public const char CHAR_PERCING=((char)'ɕ');
+		public const char CHAR_PIERCING=((char)'ɕ');
 		public const char CHAR_WOUNDING=((char)'ɏ');
 		public const char CHAR_ICE=((char)'ɖ');
 		public const char CHAR_DARK_FIRE=((char)'ɗ');
@@ -193,7 +193,7 @@ namespace ProjectTower.hud {
 				case CHAR_KNOCKBACK:
 					row = 31;
 					break;
-				case CHAR_PERCING:
+				case CHAR_PIERCING:
 					row = 32;
 					break;
 				case CHAR_WOUNDING:
@@ -1304,7 +1304,7 @@ namespace ProjectTower.hud {
 					case CHAR_DEF_ACID:return 50f;
 					case CHAR_LEECH:return 50f;
 					case CHAR_KNOCKBACK:return 50f;
-					case CHAR_PERCING:return 50f;
+					case CHAR_PIERCING:return 50f;
 					case CHAR_ICE:return 50f;
 					case CHAR_DARK_FIRE:return 50f;
 					case CHAR_CRIPPLING:return 50f;

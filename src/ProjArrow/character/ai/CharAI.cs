@@ -17,7 +17,7 @@ namespace ProjArrow.character.ai
 
     private Character c;
 
-    private int defIdx;
+    private int aiIdx;
     public int job;
     public float jobFrame;
     public int targ;
@@ -27,18 +27,18 @@ namespace ProjArrow.character.ai
       this.c = c;
     }
 
-    public void Init(int defIdx)
+    public void Init(int aiIdx)
     {
-      this.defIdx = defIdx;
+      this.aiIdx = aiIdx;
     }
 
     internal void Update()
     {
       // A negative catalog index disables the AI.
-      if (defIdx < 0) return;
+      if (aiIdx < 0) return;
       // The catalog behaviour may change the job first; keys are cleared after it, so it must not
       // set keys itself.
-      AICatalog.catalog[defIdx].Update(this);
+      AICatalog.catalog[aiIdx].Update(this);
       c.keys.Clear();
       switch (job)
       {
@@ -47,8 +47,8 @@ namespace ProjArrow.character.ai
           if (targ > -1)
           {
             Character targChar = CharMgr.GetCharacter(targ);
-            float width = AICatalog.catalog[defIdx].attackWidth;
-            if (job == JOB_STRONG) width = AICatalog.catalog[defIdx].strongWidth;
+            float width = AICatalog.catalog[aiIdx].attackWidth;
+            if (job == JOB_STRONG) width = AICatalog.catalog[aiIdx].strongWidth;
             if (targChar != null)
             {
               // Runs toward the target until within width on X, then attacks.

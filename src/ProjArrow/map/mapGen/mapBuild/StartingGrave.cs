@@ -10,13 +10,12 @@ namespace ProjArrow.map.mapGen.mapBuild
 			Map map = new Map(mapGenNode);
 
 			//Ground
-			for (int y = 0 * 10; y < map.xUnits * 10; y++)
+			for (int x = 0; x < map.xUnits * 10; x++)
 			{
-				// Despite its name, y walks columns; the top row gets -1, the index the round
-				// walls below treat as empty.
-				SetTile(map, y, 0, -1, 10);
-				SetTile(map, y, map.yUnits * 10 - 1, 4, 1);
-				SetTile(map, y, map.yUnits * 10 - 2, 2, 1);
+				// The top row gets -1, the index the round walls below treat as empty.
+				SetTile(map, x, 0, -1, 10);
+				SetTile(map, x, map.yUnits * 10 - 1, 4, 1);
+				SetTile(map, x, map.yUnits * 10 - 2, 2, 1);
 			}
 
 			// BG all walls
