@@ -71,9 +71,9 @@ namespace ProjArrow.character
             }
 
             c.anim.SetAnimation("neckarrow");
-            // The hang runs in the air state; the neckarrow branch in Update keeps forcing state 1
+            // The hang runs in the air state; the neckarrow branch in Update keeps forcing it
             // and ethereal every frame.
-            c.state = 1;
+            c.state = Characters.STATE_JUGGLING;
         }
 
         // update the Character - proceed with simulation
@@ -99,7 +99,7 @@ namespace ProjArrow.character
             {
                 // While held the character is kept airborne, and the air branch below skips Move
                 // and gravity so the holder positions it.
-                c.state = 1;
+                c.state = Characters.STATE_JUGGLING;
                 // If the holder no longer lists this character as its grab target, the hold is
                 // over: drop with a small downward speed and a hit reaction.
                 if (CharMgr.character[grabbedBy].update.grabbing != c.ID)
@@ -151,7 +151,7 @@ namespace ProjArrow.character
             //   in air
             switch(c.state)
             {
-                case 0:
+                case Characters.STATE_ON_GROUND:
                     {
                         // grounded
                         canFlip = true;
@@ -171,7 +171,7 @@ namespace ProjArrow.character
 
                         break;
                     }
-                case 1:
+                case Characters.STATE_JUGGLING:
                     {
                         // in the air
                         if (dropFrame > 0)
@@ -403,7 +403,7 @@ namespace ProjArrow.character
                         if (c.keys.keyDown && onLedge)
                         {
                             c.anim.SetAnimation("fly");
-                            c.state = 1;
+                            c.state = Characters.STATE_JUGGLING;
                             c.traj.Y = 0;
                             // dropFrame suppresses landing checks for a quarter second so the
                             // character can pass through the floor it stood on.
@@ -663,7 +663,7 @@ namespace ProjArrow.character
                         }
 
                         c.ethereal = true;
-                        c.state = 1;
+                        c.state = Characters.STATE_JUGGLING;
                         break;
                     }
             }
@@ -856,7 +856,7 @@ namespace ProjArrow.character
                         WallCheck(move.X);
                     }
 
-                    if (c.state == 0)
+                    if (c.state == Characters.STATE_ON_GROUND)
                     {
                         // test for on ground
                         int col = CharCols.GetGroundCol(c);
@@ -938,7 +938,7 @@ namespace ProjArrow.character
             }
 
             // vertical movement while in the air
-            if ((c.state == 1) && (move.Y != 0))
+            if ((c.state == Characters.STATE_JUGGLING) && (move.Y != 0))
             {
                 int steps = 1;
                 if ((move.Y > step) || (move.Y < -step))
@@ -1015,7 +1015,7 @@ namespace ProjArrow.character
         {
             // Wall grabs need a monster that can climb walls, being airborne and not rising fast.
             if ((MonsterCatalog.monster[c.monsterIdx].canWall) &&
-                 (c.state == 1) && (c.traj.Y > -100))
+                 (c.state == Characters.STATE_JUGGLING) && (c.traj.Y > -100))
             {
                 if ((x > 0) && (c.keys.keyRightRun))
                 {
@@ -1054,7 +1054,7 @@ namespace ProjArrow.character
                     {
                         // Running off an edge keeps at least 200 of horizontal speed so the
                         // character clears the edge.
-                        c.state = 1;
+                        c.state = Characters.STATE_JUGGLING;
                         c.traj.Y = -10;
                         c.anim.SetAnimation("fly");
                         c.anim.SetAnimation("drop");
@@ -1118,7 +1118,7 @@ namespace ProjArrow.character
 
             // The state is set after the animation choice, so the code above still sees the last
             // air animation.
-            c.state = 0;
+            c.state = Characters.STATE_ON_GROUND;
 
             // a dead clay pot shatters when it hits the ground
             if ("hitland" == c.anim.animName &&        // ground
@@ -1163,7 +1163,7 @@ namespace ProjArrow.character
             {
                 // Candidates are other airborne, non-giant characters within 100 on each axis of
                 // the point; the nearest wins.
-                if (i != c.ID && CharMgr.character[i].exists && CharMgr.character[i].state == 1 &&
+                if (i != c.ID && CharMgr.character[i].exists && CharMgr.character[i].state == Characters.STATE_JUGGLING &&
                     !MonsterCatalog.monster[CharMgr.character[i].monsterIdx].giant)
                 {
                     Vector2 dist = CharMgr.character[i].loc - spot;

@@ -196,7 +196,7 @@ namespace ProjArrow.director
                                 // Y must be set after X, because the ground lookup uses the new
                                 // location.
                                 ProjArrow.character.CharMgr.character[i].loc.Y = ProjArrow.character.CharCols.GetGround(ProjArrow.character.CharMgr.character[i].loc);
-                                ProjArrow.character.CharMgr.character[i].state = 1;
+                                ProjArrow.character.CharMgr.character[i].state = ProjArrow.character.Characters.STATE_JUGGLING;
                                 ProjArrow.character.CharMgr.character[i].anim.SetAnimation("fly");
                                 ProjArrow.character.CharMgr.character[i].dyingFrame = 0;
                                 float mhp = ProjArrow.monsters.MonsterCatalog.monster[ProjArrow.character.CharMgr.character[i].monsterIdx].maxhp;
@@ -343,7 +343,7 @@ namespace ProjArrow.director
                         ProjArrow.map.MapMgr.map[ProjArrow.map.MapMgr.curMap].xUnits * 10 * 200 * 0.5f+((float)i-1.5f)*100, 300),
                         Rand.GetRandomInt(0, 2), i, 0);
                     ProjArrow.character.CharMgr.character[i].loc.Y = ProjArrow.character.CharCols.GetGround(ProjArrow.character.CharMgr.character[i].loc);
-                    ProjArrow.character.CharMgr.character[i].state = 1;
+                    ProjArrow.character.CharMgr.character[i].state = ProjArrow.character.Characters.STATE_JUGGLING;
                     ProjArrow.character.CharMgr.character[i].anim.SetAnimation("fly");
                     ProjArrow.character.CharMgr.character[i].hp = ProjArrow.monsters.MonsterCatalog.monster[ProjArrow.character.CharMgr.character[i].monsterIdx].maxhp;
                     ProjArrow.character.CharMgr.character[i].dyingFrame = 0;
