@@ -131,19 +131,19 @@ namespace ProjArrow.character
                                         break;
                                 }
                                 Game1.pMan.AddParticle(5, particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, 0, part.rotation, partIdx, c.ID);
-                                // Voice by monster type. Monster 0 picks by keyIdx 0 to 3, and
+                                // Voice by monster type. The players pick by keyIdx 0 to 3, and
                                 // other types play nothing.
                                 switch (c.monsterIdx)
                                 {
-                                    case 1:
-                                    case 6:
-                                    case 8:
+                                    case MonsterCatalog.GUARD:
+                                    case MonsterCatalog.GUARD_2:
+                                    case MonsterCatalog.GUARD_4:
                                         ProjectTower.audio.Sound.Play3DVox("candyattack", c.loc);
                                         break;
-                                    case 7:
+                                    case MonsterCatalog.GUARD_3:
                                         ProjectTower.audio.Sound.Play3DVox("bigcandyattack", c.loc);
                                         break;
-                                    case 0:
+                                    case MonsterCatalog.ARROWHEAD:
                                         switch (c.keyIdx)
                                         {
                                             case 0:

@@ -119,7 +119,7 @@ namespace ProjArrow.character
                 c.tauntFrame = Rand.GetRandomFloat(1.0f, 10.0f);
                 switch (c.monsterIdx)
                 {
-                    case 1:
+                    case MonsterCatalog.GUARD:
                         {
                             // A quarter of taunts play the yum line, the rest the taunt line.
                             if (Rand.CoinToss(0.25f))
@@ -128,8 +128,8 @@ namespace ProjArrow.character
                                 ProjectTower.audio.Sound.Play3DVox("candytaunt", c.loc);
                             break;
                         }
-                    case 6:
-                    case 8:
+                    case MonsterCatalog.GUARD_2:
+                    case MonsterCatalog.GUARD_4:
                         {
                             if (Rand.CoinToss(0.25f))
                                 ProjectTower.audio.Sound.Play3DVox("candyyum", c.loc);
@@ -137,7 +137,7 @@ namespace ProjArrow.character
                                 ProjectTower.audio.Sound.Play3DVox("candytaunt", c.loc);
                             break;
                         }
-                    case 7:
+                    case MonsterCatalog.GUARD_3:
                         {
                             ProjectTower.audio.Sound.Play3DVox("bigcandytaunt", c.loc);
                             break;
@@ -353,22 +353,22 @@ namespace ProjArrow.character
 
                     switch (c.monsterIdx)
                     {
-                        case 1:
+                        case MonsterCatalog.GUARD:
                             mod = 300;
                             break;
-                        case 6:
+                        case MonsterCatalog.GUARD_2:
                             mod = 500;
                             break;
-                        case 7:
+                        case MonsterCatalog.GUARD_3:
                             mod = 250;
                             break; //<= Big Candy
-                        case 8:
+                        case MonsterCatalog.GUARD_4:
                             mod = 300;
                             break;
                     }
 
                     // Eases horizontal speed toward amount * mod at rate 50 per second, which is
-                    // close to an immediate set at normal frame rates. For a running monster 6 the
+                    // close to an immediate set at normal frame rates. For a running GUARD_2 the
                     // target is 500.
                     c.traj.X += (amount * mod - c.traj.X) * Game1.frameTime * 50;
 
@@ -1139,7 +1139,7 @@ namespace ProjArrow.character
                             (Rand.CoinToss(0.6f) ? PType.GLOW_PIECE : PType.PIECE,
                             loc,
                             Rand.GetRandomVec2(-1f, 1f, -1f, 1f) * new Vector2(1600, 2400),
-                            Rand.GetRandomFloat(0.25f, 1) * (c.monsterIdx == 7 ? 2 : 1),
+                            Rand.GetRandomFloat(0.25f, 1) * (c.monsterIdx == MonsterCatalog.GUARD_3 ? 2 : 1),
                             0, c.monsterIdx, -1);
 
 

@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework;
 using ProjArrow.character.ai.ai;
+using ProjArrow.monsters;
 
 
 namespace ProjArrow.character.ai
@@ -68,7 +69,7 @@ namespace ProjArrow.character.ai
                 c.keys.keyJump = true;
               }
               
-              if (c.monsterIdx == 8 &&
+              if (c.monsterIdx == MonsterCatalog.GUARD_4 &&
                 Rand.CoinToss(0.1f)) c.keys.keyJump = true;
 
               // Attacks only once no run flag is set, i.e. within range; half the time adds up.

@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework;
+using ProjArrow.monsters;
 
 namespace ProjArrow.particles.particles.gore
 {
@@ -14,20 +15,20 @@ namespace ProjArrow.particles.particles.gore
             p.size = size;
             // The rotation argument is ignored; the piece starts facing along its trajectory.
             p.rotation = Trig.GetAngle(new Vector2(0, 0), traj);
-            // The cases use the same numbers as the monster types GameDirector spawns, and each
+            // The cases are the monster types GameDirector spawns, and each
             // picks from its own range of texture cells. Any other value leaves p.flags as it was.
             switch (flags)
             {
-                case 1:
+                case MonsterCatalog.GUARD:
                     p.flags = Rand.GetRandomInt(25, 29);
                     break;
-                case 6:
+                case MonsterCatalog.GUARD_2:
                     p.flags = Rand.GetRandomInt(33, 37);
                     break;
-                case 7:
+                case MonsterCatalog.GUARD_3:
                     p.flags = Rand.GetRandomInt(29, 33);
                     break;
-                case 8:
+                case MonsterCatalog.GUARD_4:
                     p.flags = Rand.GetRandomInt(42, 46);
                     break;
             }

@@ -1,5 +1,6 @@
 using ProjArrow;
 using ProjArrow.map;
+using ProjArrow.monsters;
 
 namespace ProjArrow.particles.particles.gore
 {
@@ -20,14 +21,14 @@ namespace ProjArrow.particles.particles.gore
                 // The sprite faces along its trajectory, so the rotation argument is not used
                 // here.
                 p.rotation = Trig.GetAngle(new Microsoft.Xna.Framework.Vector2(), traj);
-                // The flags pick the sprite frame range. Other flag values leave p.flags as it
-                // was.
+                // The flags, the type of the monster that shattered, pick the sprite frame range.
+                // Other flag values leave p.flags as it was.
                 switch(flags)
                 {
-                    case 1: p.flags = Rand.GetRandomInt(25, 29); break; // Corpse piece
-                    case 6: p.flags = Rand.GetRandomInt(33, 37); break; // Torso piece
-                    case 7: p.flags = Rand.GetRandomInt(29, 33); break; // Arms piece
-                    case 8: p.flags = Rand.GetRandomInt(42, 46); break; // Hangman spins
+                    case MonsterCatalog.GUARD: p.flags = Rand.GetRandomInt(25, 29); break;
+                    case MonsterCatalog.GUARD_2: p.flags = Rand.GetRandomInt(33, 37); break;
+                    case MonsterCatalog.GUARD_3: p.flags = Rand.GetRandomInt(29, 33); break;
+                    case MonsterCatalog.GUARD_4: p.flags = Rand.GetRandomInt(42, 46); break;
                 }
                 p.owner = owner;
                 p.frame = Rand.GetRandomFloat(0.5f, 1.0f); // Lifetime in seconds
