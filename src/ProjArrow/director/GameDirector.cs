@@ -1,5 +1,10 @@
 using Microsoft.Xna.Framework;
 using System.Text;
+using ProjArrow.character;
+using ProjArrow.map;
+using ProjArrow.monsters;
+using ProjectTower.audio;
+using ProjectTower.hud;
 
 namespace ProjArrow.director
 {
@@ -24,8 +29,8 @@ namespace ProjArrow.director
         {
             // Only phase and frame are reset here; round and monsterPool keep whatever values they
             // already had.
-            GameDirector.phase = 0;
-            GameDirector.frame = 0;
+            phase = 0;
+            frame = 0;
         }
 
         public static void Draw()
@@ -66,7 +71,7 @@ namespace ProjArrow.director
                         if (frame < 0.2f)
                             pos += Rand.GetRandomVec2(-1, 1, -1, 1) * ((0.2f - frame)*100);
                         // round is zero-based, so the first round reads "Round 1".
-                        ProjectTower.hud.Text.DrawText(new StringBuilder("Round "+(round+1)), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder("Round "+(round+1)), pos, Color.White, 2, 1);
                     }
                     if (frame > 1)
                     {
@@ -85,7 +90,7 @@ namespace ProjArrow.director
                             case 3: str = "CRUSH!!"; break;
                         }
 
-                        ProjectTower.hud.Text.DrawText(new StringBuilder(str), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder(str), pos, Color.White, 2, 1);
                     }
                     break;
                 case PHASE_DEAD:
@@ -95,7 +100,7 @@ namespace ProjArrow.director
                             );
                         if (frame < 0.2f)
                             pos += Rand.GetRandomVec2(-1, 1, -1, 1) * ((0.2f - frame) * 100);
-                        ProjectTower.hud.Text.DrawText(new StringBuilder("YOU ARE DEAD!!!"), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder("YOU ARE DEAD!!!"), pos, Color.White, 2, 1);
                     }
                     if (frame > 1)
                     {
@@ -103,7 +108,7 @@ namespace ProjArrow.director
                             );
                         if (frame < 1.2f)
                             pos += Rand.GetRandomVec2(-1, 1, -1, 1) * ((1.2f - frame) * 100);
-                        ProjectTower.hud.Text.DrawText(new StringBuilder("Reached round " + (round +1)+"."), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder("Reached round " + (round +1)+"."), pos, Color.White, 2, 1);
                     }
                     break;
                 case PHASE_ROUND_COMPLETE:
@@ -113,7 +118,7 @@ namespace ProjArrow.director
                             );
                         if (frame < 0.2f)
                             pos += Rand.GetRandomVec2(-1, 1, -1, 1) * ((0.2f - frame) * 100);
-                        ProjectTower.hud.Text.DrawText(new StringBuilder("Round " + (round + 1)+" completed!!!"), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder("Round " + (round + 1)+" completed!!!"), pos, Color.White, 2, 1);
                     }
                     if (frame > 1)
                     {
@@ -131,7 +136,7 @@ namespace ProjArrow.director
                             case 3: str = "SKILLFUL BEYOND MEASURE"; break;
                             case 4: str = "IT GETS THE HOSE AGAIN"; break;
                         }
-                        ProjectTower.hud.Text.DrawText(new StringBuilder(str), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder(str), pos, Color.White, 2, 1);
                     }
                     break;
             }
@@ -185,24 +190,24 @@ namespace ProjArrow.director
                     // "fly" state.
                     if (oldFrame <= 0)
                     {
-                        ProjectTower.audio.Sound.Play3DVox("applebud", ScrollManager.scroll, 1);
-                        for (int i = 0; i < ProjArrow.character.CharMgr.character.Length; i++)
+                        Sound.Play3DVox("applebud", ScrollManager.scroll, 1);
+                        for (int i = 0; i < CharMgr.character.Length; i++)
                         {
-                            if (ProjArrow.character.CharMgr.character[i].exists &&
-                                ProjArrow.character.CharMgr.character[i].team == 0)
+                            if (CharMgr.character[i].exists &&
+                                CharMgr.character[i].team == 0)
                             {
-                                ProjArrow.character.CharMgr.character[i].loc = new Vector2(
-                                    ProjArrow.map.MapMgr.map[ProjArrow.map.MapMgr.curMap].xUnits * 10 * 200 * 0.5f, 300);
+                                CharMgr.character[i].loc = new Vector2(
+                                    MapMgr.map[MapMgr.curMap].xUnits * 10 * 200 * 0.5f, 300);
                                 // Y must be set after X, because the ground lookup uses the new
                                 // location.
-                                ProjArrow.character.CharMgr.character[i].loc.Y = ProjArrow.character.CharCols.GetGround(ProjArrow.character.CharMgr.character[i].loc);
-                                ProjArrow.character.CharMgr.character[i].state = ProjArrow.character.Characters.STATE_JUGGLING;
-                                ProjArrow.character.CharMgr.character[i].anim.SetAnimation("fly");
-                                ProjArrow.character.CharMgr.character[i].dyingFrame = 0;
-                                float mhp = ProjArrow.monsters.MonsterCatalog.monster[ProjArrow.character.CharMgr.character[i].monsterIdx].maxhp;
+                                CharMgr.character[i].loc.Y = CharCols.GetGround(CharMgr.character[i].loc);
+                                CharMgr.character[i].state = Characters.STATE_JUGGLING;
+                                CharMgr.character[i].anim.SetAnimation("fly");
+                                CharMgr.character[i].dyingFrame = 0;
+                                float mhp = MonsterCatalog.monster[CharMgr.character[i].monsterIdx].maxhp;
                                 // Health is topped up to the catalog maximum and never lowered.
-                                if (ProjArrow.character.CharMgr.character[i].hp < mhp)
-                                     ProjArrow.character.CharMgr.character[i].hp =
+                                if (CharMgr.character[i].hp < mhp)
+                                     CharMgr.character[i].hp =
                                          mhp;
                             }
                         }
@@ -226,13 +231,13 @@ namespace ProjArrow.director
                     int numMinMonsters = round*2/3+4;
 
                     int numPlayers = 0;
-                    for (int i = 0; i < ProjArrow.character.CharMgr.character.Length; i++)
+                    for (int i = 0; i < CharMgr.character.Length; i++)
                     {
-                        if (ProjArrow.character.CharMgr.character[i].exists)
+                        if (CharMgr.character[i].exists)
                         {
-                            if (ProjArrow.character.CharMgr.character[i].team == 1)
+                            if (CharMgr.character[i].team == 1)
                                 numMonsters++;
-                            if (ProjArrow.character.CharMgr.character[i].team == 0 && ProjArrow.character.CharMgr.character[i].hp > 0)
+                            if (CharMgr.character[i].team == 0 && CharMgr.character[i].hp > 0)
                                 numPlayers++;
                         }
                     }
@@ -269,7 +274,7 @@ namespace ProjArrow.director
 
 
                         // Spawns stay 400 units inside both map edges.
-                        ProjArrow.character.CharMgr.AddCharacter(monster, Rand.GetRandomVec2(400, ProjArrow.map.MapMgr.map[ProjArrow.map.MapMgr.curMap].xUnits * 10 * 200 - 400, 300, 300), Rand.GetRandomInt(0, 2), -1, 1);
+                        CharMgr.AddCharacter(monster, Rand.GetRandomVec2(400, MapMgr.map[MapMgr.curMap].xUnits * 10 * 200 - 400, 300, 300), Rand.GetRandomInt(0, 2), -1, 1);
                     }
                     // A round completes only when no monsters exist and the pool is empty. Player
                     // deaths are checked only while monsters remain.
@@ -298,7 +303,7 @@ namespace ProjArrow.director
                         // shows the new number.
                         round++;
 
-                        ProjArrow.map.MapMgr.Create();
+                        MapMgr.Create();
 
                         frame = 0;
                         phase = PHASE_INTRO;
@@ -324,14 +329,14 @@ namespace ProjArrow.director
         {
             round = 0;
 
-            ProjArrow.map.MapMgr.Create();
+            MapMgr.Create();
 
             frame = 0;
             phase = PHASE_INTRO;
 
-            for (int i = 0; i < ProjArrow.character.CharMgr.character.Length; i++)
+            for (int i = 0; i < CharMgr.character.Length; i++)
             {
-                ProjArrow.character.CharMgr.character[i].exists = false;
+                CharMgr.character[i].exists = false;
             }
             for (int i = 0; i < GameStateMgr.playerState.Length; i++)
             {
@@ -339,14 +344,14 @@ namespace ProjArrow.director
                 if (GameStateMgr.playerState[i] > 0)
                 {
                     GameStateMgr.playerState[i] = GameStateMgr.PLAYER_STATE_PLAYING;
-                    ProjArrow.character.CharMgr.character[i].Init(0, new Vector2(
-                        ProjArrow.map.MapMgr.map[ProjArrow.map.MapMgr.curMap].xUnits * 10 * 200 * 0.5f+((float)i-1.5f)*100, 300),
+                    CharMgr.character[i].Init(0, new Vector2(
+                        MapMgr.map[MapMgr.curMap].xUnits * 10 * 200 * 0.5f+((float)i-1.5f)*100, 300),
                         Rand.GetRandomInt(0, 2), i, 0);
-                    ProjArrow.character.CharMgr.character[i].loc.Y = ProjArrow.character.CharCols.GetGround(ProjArrow.character.CharMgr.character[i].loc);
-                    ProjArrow.character.CharMgr.character[i].state = ProjArrow.character.Characters.STATE_JUGGLING;
-                    ProjArrow.character.CharMgr.character[i].anim.SetAnimation("fly");
-                    ProjArrow.character.CharMgr.character[i].hp = ProjArrow.monsters.MonsterCatalog.monster[ProjArrow.character.CharMgr.character[i].monsterIdx].maxhp;
-                    ProjArrow.character.CharMgr.character[i].dyingFrame = 0;
+                    CharMgr.character[i].loc.Y = CharCols.GetGround(CharMgr.character[i].loc);
+                    CharMgr.character[i].state = Characters.STATE_JUGGLING;
+                    CharMgr.character[i].anim.SetAnimation("fly");
+                    CharMgr.character[i].hp = MonsterCatalog.monster[CharMgr.character[i].monsterIdx].maxhp;
+                    CharMgr.character[i].dyingFrame = 0;
                 }
             }
         }
