@@ -29,7 +29,7 @@ namespace ProjArrow.director
         {
             // Only phase and frame are reset here; round and monsterPool keep whatever values they
             // already had.
-            phase = 0;
+            phase = PHASE_INTRO;
             frame = 0;
         }
 
@@ -71,7 +71,7 @@ namespace ProjArrow.director
                         if (frame < 0.2f)
                             pos += Rand.GetRandomVec2(-1, 1, -1, 1) * ((0.2f - frame)*100);
                         // round is zero-based, so the first round reads "Round 1".
-                        Text.DrawText(new StringBuilder("Round "+(round+1)), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder("Round "+(round+1)), pos, Color.White, 2, Text.ALIGN_CENTER);
                     }
                     if (frame > 1)
                     {
@@ -90,7 +90,7 @@ namespace ProjArrow.director
                             case 3: str = "CRUSH!!"; break;
                         }
 
-                        Text.DrawText(new StringBuilder(str), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder(str), pos, Color.White, 2, Text.ALIGN_CENTER);
                     }
                     break;
                 case PHASE_DEAD:
@@ -100,7 +100,7 @@ namespace ProjArrow.director
                             );
                         if (frame < 0.2f)
                             pos += Rand.GetRandomVec2(-1, 1, -1, 1) * ((0.2f - frame) * 100);
-                        Text.DrawText(new StringBuilder("YOU ARE DEAD!!!"), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder("YOU ARE DEAD!!!"), pos, Color.White, 2, Text.ALIGN_CENTER);
                     }
                     if (frame > 1)
                     {
@@ -108,7 +108,7 @@ namespace ProjArrow.director
                             );
                         if (frame < 1.2f)
                             pos += Rand.GetRandomVec2(-1, 1, -1, 1) * ((1.2f - frame) * 100);
-                        Text.DrawText(new StringBuilder("Reached round " + (round +1)+"."), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder("Reached round " + (round +1)+"."), pos, Color.White, 2, Text.ALIGN_CENTER);
                     }
                     break;
                 case PHASE_ROUND_COMPLETE:
@@ -118,7 +118,7 @@ namespace ProjArrow.director
                             );
                         if (frame < 0.2f)
                             pos += Rand.GetRandomVec2(-1, 1, -1, 1) * ((0.2f - frame) * 100);
-                        Text.DrawText(new StringBuilder("Round " + (round + 1)+" completed!!!"), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder("Round " + (round + 1)+" completed!!!"), pos, Color.White, 2, Text.ALIGN_CENTER);
                     }
                     if (frame > 1)
                     {
@@ -136,7 +136,7 @@ namespace ProjArrow.director
                             case 3: str = "SKILLFUL BEYOND MEASURE"; break;
                             case 4: str = "IT GETS THE HOSE AGAIN"; break;
                         }
-                        Text.DrawText(new StringBuilder(str), pos, Color.White, 2, 1);
+                        Text.DrawText(new StringBuilder(str), pos, Color.White, 2, Text.ALIGN_CENTER);
                     }
                     break;
             }
@@ -186,18 +186,18 @@ namespace ProjArrow.director
             {
                 case PHASE_INTRO:
                     // True only on the first update after frame was reset to 0 on entering the
-                    // intro. Every live team-0 character is moved back to mid-map and put into its
+                    // intro. Every live friendly character is moved back to mid-map and put into its
                     // "fly" state.
                     if (oldFrame <= 0)
                     {
-                        Sound.Play3DVox("applebud", ScrollManager.scroll, 1);
+                        Sound.Play3DVox("applebud", ScrollManager.scroll, Sound.RANGE_FAR);
                         for (int i = 0; i < CharMgr.character.Length; i++)
                         {
                             if (CharMgr.character[i].exists &&
-                                CharMgr.character[i].team == 0)
+                                CharMgr.character[i].team == Characters.FRIENDLY_TEAM)
                             {
                                 CharMgr.character[i].loc = new Vector2(
-                                    MapMgr.map[MapMgr.curMap].xUnits * 10 * 200 * 0.5f, 300);
+                                    MapMgr.map[MapMgr.curMap].xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH * 0.5f, 300);
                                 // Y must be set after X, because the ground lookup uses the new
                                 // location.
                                 CharMgr.character[i].loc.Y = CharCols.GetGround(CharMgr.character[i].loc);
@@ -235,9 +235,9 @@ namespace ProjArrow.director
                     {
                         if (CharMgr.character[i].exists)
                         {
-                            if (CharMgr.character[i].team == 1)
+                            if (CharMgr.character[i].team == Characters.ENEMY_TEAM)
                                 numMonsters++;
-                            if (CharMgr.character[i].team == 0 && CharMgr.character[i].hp > 0)
+                            if (CharMgr.character[i].team == Characters.FRIENDLY_TEAM && CharMgr.character[i].hp > 0)
                                 numPlayers++;
                         }
                     }
@@ -247,34 +247,34 @@ namespace ProjArrow.director
                     if (numMonsters < numMinMonsters && monsterPool > 0)
                     {
                         monsterPool--;
-                        int monster = 1;
+                        int monster = MonsterCatalog.GUARD;
 
-                        // After round 3, types 1, 6 and 7 are mixed. In rounds 2–3, type 6 appears
-                        // half the time.
+                        // After round 3, GUARD, GUARD_2 and GUARD_3 are mixed. In rounds 2–3, GUARD_2
+                        // appears half the time.
                         if (round > 3)
                         {
                             switch (Rand.GetRandomInt(0, 3))
                             {
-                                case 1: monster = 6; break;
-                                case 2: monster = 7; break;
+                                case 1: monster = MonsterCatalog.GUARD_2; break;
+                                case 2: monster = MonsterCatalog.GUARD_3; break;
                             }
                         }
                         else
                             if (round > 1 && Rand.CoinToss(0.5f))
-                                monster = 6;
+                                monster = MonsterCatalog.GUARD_2;
 
-                        // In odd rounds, a quarter of spawns are overridden to type 8, whatever
+                        // In odd rounds, a quarter of spawns are overridden to GUARD_4, whatever
                         // was picked above.
                         if (round % 2 == 1)
                         {
                             if (Rand.CoinToss(0.25f))
-                                monster = 8;
+                                monster = MonsterCatalog.GUARD_4;
 
                         }
 
 
                         // Spawns stay 400 units inside both map edges.
-                        CharMgr.AddCharacter(monster, Rand.GetRandomVec2(400, MapMgr.map[MapMgr.curMap].xUnits * 10 * 200 - 400, 300, 300), Rand.GetRandomInt(0, 2), -1, 1);
+                        CharMgr.AddCharacter(monster, Rand.GetRandomVec2(400, MapMgr.map[MapMgr.curMap].xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH - 400, 300, 300), Rand.GetRandomInt(0, 2), -1, Characters.ENEMY_TEAM);
                     }
                     // A round completes only when no monsters exist and the pool is empty. Player
                     // deaths are checked only while monsters remain.
@@ -313,7 +313,7 @@ namespace ProjArrow.director
                 case PHASE_DEAD:
                     // Waits until a fade-in has finished (TRANS_STATE_NONE). TransOut changes
                     // transState, so this fires only once.
-                    if (frame > 3 && GameStateMgr.transState == 2)
+                    if (frame > 3 && GameStateMgr.transState == GameStateMgr.TRANS_STATE_NONE)
                     {
                         GameStateMgr.TransOut();
                     }
@@ -341,12 +341,12 @@ namespace ProjArrow.director
             for (int i = 0; i < GameStateMgr.playerState.Length; i++)
             {
                 // Any state other than PLAYER_STATE_OUT joins the game.
-                if (GameStateMgr.playerState[i] > 0)
+                if (GameStateMgr.playerState[i] > GameStateMgr.PLAYER_STATE_OUT)
                 {
                     GameStateMgr.playerState[i] = GameStateMgr.PLAYER_STATE_PLAYING;
-                    CharMgr.character[i].Init(0, new Vector2(
-                        MapMgr.map[MapMgr.curMap].xUnits * 10 * 200 * 0.5f+((float)i-1.5f)*100, 300),
-                        Rand.GetRandomInt(0, 2), i, 0);
+                    CharMgr.character[i].Init(MonsterCatalog.ARROWHEAD, new Vector2(
+                        MapMgr.map[MapMgr.curMap].xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH * 0.5f+((float)i-1.5f)*100, 300),
+                        Rand.GetRandomInt(0, 2), i, Characters.FRIENDLY_TEAM);
                     CharMgr.character[i].loc.Y = CharCols.GetGround(CharMgr.character[i].loc);
                     CharMgr.character[i].state = Characters.STATE_JUGGLING;
                     CharMgr.character[i].anim.SetAnimation("fly");
