@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 using xCharEdit.Character;
 
 using ProjArrow.monsters;
+using ProjArrow.monsters.monster;
 using ProjArrow.character.def;
 using ProjArrow.particles.particles.hit;
 using ProjArrow.draw;
@@ -127,10 +128,10 @@ namespace ProjArrow.character
                                     case 3:
                                     case 4:
                                     case 5:
-                                        HitManager.AddArc(particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, part.rotation, c.ID, 5, c.ID);
+                                        HitManager.AddArc(particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, part.rotation, c.ID, Monster.BLOOD_SWOOSH, c.ID);
                                         break;
                                 }
-                                Game1.pMan.AddParticle(5, particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, 0, part.rotation, partIdx, c.ID);
+                                Game1.pMan.AddParticle(PType.PROJECTILE, particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, 0, part.rotation, partIdx, c.ID);
                                 // Voice by monster type. The players pick by keyIdx 0 to 3, and
                                 // other types play nothing.
                                 switch (c.monsterIdx)
@@ -167,7 +168,7 @@ namespace ProjArrow.character
                         case 11:
                             // Particle along the trajectory with up to 50 units of random spread
                             // on each axis.
-                            Game1.pMan.AddParticle(2, particleLoc, prtTraj + Rand.GetRandomVec2(-50, 50, -50, 50), Rand.GetRandomFloat(.5f, 1f), 0, 0, c.ID);
+                            Game1.pMan.AddParticle(PType.DUST, particleLoc, prtTraj + Rand.GetRandomVec2(-50, 50, -50, 50), Rand.GetRandomFloat(.5f, 1f), 0, 0, c.ID);
                             break;
                         case 14:
                             {
@@ -180,7 +181,7 @@ namespace ProjArrow.character
                                 }
                                 if (Rand.CoinToss(1 / val))
                                 {
-                                    Game1.pMan.AddParticle(9, particleLoc, Rand.GetRandomVec2(-5, 5, 0, 300), Rand.GetRandomFloat(.1f, 1f), 0, 0, c.ID);
+                                    Game1.pMan.AddParticle(PType.SPURT, particleLoc, Rand.GetRandomVec2(-5, 5, 0, 300), Rand.GetRandomFloat(.1f, 1f), 0, 0, c.ID);
                                 }
                                 // The second particle type only appears while val is below 1.5.
                                 if (val >= 1.5f)
@@ -193,10 +194,10 @@ namespace ProjArrow.character
                         case 18:
                             // One particle on the trajectory, plus four scattered within 50 units
                             // at 1 to 3 times the speed, then a small burst and a light shake.
-                            Game1.pMan.AddParticle(2, particleLoc, prtTraj, 4, 0, 0, c.ID);
+                            Game1.pMan.AddParticle(PType.DUST, particleLoc, prtTraj, 4, 0, 0, c.ID);
                             for (int j = 0; j < 4; j++)
                             {
-                                Game1.pMan.AddParticle(2, particleLoc + Rand.GetRandomVec2(-50, 50, -50, 50), prtTraj * Rand.GetRandomFloat(1, 3), Rand.GetRandomFloat(2, 4), 0, 0, c.ID);
+                                Game1.pMan.AddParticle(PType.DUST, particleLoc + Rand.GetRandomVec2(-50, 50, -50, 50), prtTraj * Rand.GetRandomFloat(1, 3), Rand.GetRandomFloat(2, 4), 0, 0, c.ID);
                             }
                             FXDraw.SetBurst(ScrollManager.GetScreenLoc(particleLoc), .1f);
                             QuakeManager.SetQuake(.2f);

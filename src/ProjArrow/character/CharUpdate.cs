@@ -1086,7 +1086,7 @@ namespace ProjArrow.character
 
             // dust
             for (int i = 0; i < 5; i++)
-                Game1.pMan.AddParticle(2, c.loc + Rand.GetRandomVec2(-50, 50, -10, 0),
+                Game1.pMan.AddParticle(PType.DUST, c.loc + Rand.GetRandomVec2(-50, 50, -10, 0),
                     Rand.GetRandomVec2(-50, 50, -300, 0),
                     Rand.GetRandomFloat(0.5f, 1), 0);
 

@@ -7,7 +7,7 @@ namespace ProjArrow.particles
 {
     /// <summary>
     /// The one particle catalog: a type id is an index into catalog. Callers also name ids by
-    /// number (2, 4, 5, 9, 10, 14, 15, 16, 17).
+    /// number (4, 10, 14, 15, 16, 17).
     /// </summary>
     public class PType
     {

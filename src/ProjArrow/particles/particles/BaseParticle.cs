@@ -32,7 +32,7 @@ namespace ProjArrow.particles.particles
 
         public virtual void DrawFromTexture(Vector3 loc, int idx, Vector2 scale, float rotation, float r, float g, float b, float a)
         {
-            DrawFromTexture(loc, idx, scale, rotation, r, g, b, a, (SpriteEffects)0);
+            DrawFromTexture(loc, idx, scale, rotation, r, g, b, a, SpriteEffects.None);
         }
 
         public virtual void DrawFromTexture(Vector3 loc, int idx, Vector2 scale, float rotation, float r, float g, float b, float a,SpriteEffects se)

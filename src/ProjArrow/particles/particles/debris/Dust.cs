@@ -19,7 +19,7 @@ namespace ProjArrow.particles.particles.debris
             // Each dust particle lives for 0.5 to 1 second.
             p.frame = Rand.GetRandomFloat(0.5f, 1f);
  
-            p.draw = 0;
+            p.draw = (int)PARTICLE_DRAW.BACK;
 
             p.rDir = Rand.GetRandomFloat(-2f, 2f);
             base.Init(p, loc, traj, size, rotation, flags, owner);

@@ -19,7 +19,7 @@ namespace ProjArrow.particles.particles.debris
             p.flags = Rand.GetRandomInt(5, 9);
             p.owner = owner;
             p.frame = 0.25f;
-            p.draw = 1;
+            p.draw = (int)PARTICLE_DRAW.FRONT;
             p.rDir = Rand.GetRandomFloat(-9, 9);
 
             base.Init(p, loc, traj, size, rotation, flags, owner);

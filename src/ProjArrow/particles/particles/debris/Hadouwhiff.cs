@@ -15,7 +15,7 @@ namespace ProjArrow.particles.particles.debris
             p.flags = Rand.GetRandomInt(5, 9);
             p.owner = owner;
             p.frame = 0.25f;
-            p.draw = 1;
+            p.draw = (int)PARTICLE_DRAW.FRONT;
             p.rDir = 0;
 
             // size is reused as speed (0–1000) and replaces the size argument.

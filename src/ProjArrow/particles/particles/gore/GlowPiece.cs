@@ -34,7 +34,7 @@ namespace ProjArrow.particles.particles.gore
             }
             p.owner = owner;
             p.frame = Rand.GetRandomFloat(0.5f, 1f);
-            p.draw = 1;
+            p.draw = (int)PARTICLE_DRAW.FRONT;
             p.rDir = Rand.GetRandomFloat(-20, 20);
 
             base.Init(p, loc, traj, size, rotation, flags, owner);

@@ -7,8 +7,7 @@ using Microsoft.Xna.Framework.Input;
 namespace ProjArrow.particles.particles.gore
 {
 	/// <summary>
-	/// Same motion and fade as MenuPiece; only draw is 1, which the base class may use for a
-	/// different draw pass.
+	/// Same motion and fade as MenuPiece; only it is drawn in the FRONT pass.
 	/// </summary>
 	public class MenuGlowPiece : BaseParticle
 	{
@@ -23,7 +22,7 @@ namespace ProjArrow.particles.particles.gore
         p.flags = Rand.GetRandomInt(25, 28);
         p.owner = owner;
         p.frame = Rand.GetRandomFloat(0.5f, 2);
-        p.draw = 1;
+        p.draw = (int)PARTICLE_DRAW.FRONT;
         p.rDir = Rand.GetRandomFloat(-5, 5);
 
         base.Init(p, loc, traj, size, rotation, flags, owner);

@@ -7,8 +7,8 @@ using Microsoft.Xna.Framework.Input;
 namespace ProjArrow.particles.particles.gore
 {
 	/// <summary>
-	/// Short-lived spinning piece that drifts along its trajectory and fades out; draw 0 separates
-	/// it from MenuGlowPiece, which is otherwise identical.
+	/// Short-lived spinning piece that drifts along its trajectory and fades out; the BACK pass
+	/// separates it from MenuGlowPiece, which is otherwise identical.
 	/// </summary>
 	public class MenuPiece : BaseParticle
 	{
@@ -24,7 +24,7 @@ namespace ProjArrow.particles.particles.gore
         p.owner = owner;
         // frame is the remaining life in seconds, from 0.5 to 2.
         p.frame = Rand.GetRandomFloat(0.5f, 2);
-        p.draw = 0;
+        p.draw = (int)PARTICLE_DRAW.BACK;
         p.rDir = Rand.GetRandomFloat(-5, 5);
 
         base.Init(p, loc, traj, size, rotation, flags, owner);

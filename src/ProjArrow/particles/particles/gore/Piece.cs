@@ -32,7 +32,7 @@ namespace ProjArrow.particles.particles.gore
                 }
                 p.owner = owner;
                 p.frame = Rand.GetRandomFloat(0.5f, 1.0f); // Lifetime in seconds
-                p.draw = 0; // Normal blending with alpha
+                p.draw = (int)PARTICLE_DRAW.BACK; // Normal blending with alpha
                 // The spin rate is applied per second in Update.
                 p.rDir = Rand.GetRandomFloat(-20, 20);
 

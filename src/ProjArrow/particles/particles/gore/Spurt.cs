@@ -14,7 +14,7 @@ namespace ProjArrow.particles.particles.gore
       p.flags = Rand.GetRandomInt(9, 16);
       p.owner = owner;
       p.frame = Rand.GetRandomFloat(0.5f, 1.0f);
-      p.draw = 1;
+      p.draw = (int)PARTICLE_DRAW.FRONT;
       p.rDir = Rand.GetRandomFloat(-2, 2);
       base.Init(p, loc, traj, size, rotation, flags, owner);
     }

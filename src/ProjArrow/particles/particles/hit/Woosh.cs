@@ -17,7 +17,7 @@ namespace ProjArrow.particles.particles.hit
       p.flags = Rand.GetRandomInt(1, 5);
       p.owner = owner;
       p.frame = Rand.GetRandomFloat(0.01f, 0.2f);
-      p.draw = 1;
+      p.draw = (int)PARTICLE_DRAW.FRONT;
       // Points the streak along its trajectory.
       p.rotation = Trig.GetAngle(new Vector2(), p.traj);
 
