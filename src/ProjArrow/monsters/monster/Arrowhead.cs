@@ -7,7 +7,7 @@ using ProjArrow.map;
 namespace ProjArrow.monsters.monster
 {
     /// <summary>
-    /// One enemy's stat block. The constructor assigns after base(), so these values override
+    /// The players' stat block. The constructor assigns after base(), so these values override
     /// whatever the base set.
     /// </summary>
     public class Arrowhead : Monster
@@ -22,7 +22,7 @@ namespace ProjArrow.monsters.monster
             ai = -1;
 
             // bloodsplat
-            bloodType = 4;
+            bloodType = BLOOD_HERO;
             
             // durability stats
             maxhp = 100;

@@ -1,3 +1,5 @@
+using ProjArrow.character.ai;
+
 namespace ProjArrow.monsters.monster
 {
     public class Banshee : Monster
@@ -7,7 +9,7 @@ namespace ProjArrow.monsters.monster
             scale = 0.3f;
             texIdx = 7;
             defIdx = 3;
-            ai = 0;
+            ai = AICatalog.AI_GUARD;
             bloodType = BLOOD_DUST;
             maxhp = 100;
             woodshield = false;

@@ -1,3 +1,5 @@
+using ProjArrow.character.ai;
+
 namespace ProjArrow.monsters.monster
 {
     public class Bruiser:Monster
@@ -10,7 +12,7 @@ namespace ProjArrow.monsters.monster
             scale = 0.3f;
             texIdx = 6;
             defIdx = 2;
-            ai = 1;
+            ai = AICatalog.AI_BRUISER;
             bloodType = BLOOD_RED;
             maxhp = 500;
             woodshield = false;

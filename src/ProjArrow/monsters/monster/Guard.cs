@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using ProjArrow.character.ai;
 
 namespace ProjArrow.monsters.monster
 {
@@ -11,9 +12,9 @@ namespace ProjArrow.monsters.monster
             scale = 0.3f;
             texIdx = 11;
             defIdx = 7;
-            ai = 0;
+            ai = AICatalog.AI_GUARD;
 
-            bloodType = 0;
+            bloodType = BLOOD_RED;
             // 20 hp, against the Templar's 500.
             maxhp = 20;
             woodshield = false;

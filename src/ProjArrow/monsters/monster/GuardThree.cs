@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using ProjArrow.character.ai;
 
 namespace ProjArrow.monsters.monster
 {
@@ -16,8 +17,8 @@ namespace ProjArrow.monsters.monster
 	      scale = 0.45f;
 	      texIdx = 14;
 	      defIdx = 7;
-	      ai = 0;
-	      bloodType = 0;
+	      ai = AICatalog.AI_GUARD;
+	      bloodType = BLOOD_RED;
 	      maxhp = 50;
 	      woodshield = false;
 	    }

@@ -1,3 +1,5 @@
+using ProjArrow.character.ai;
+
 namespace ProjArrow.monsters.monster
 {
     public class Monk : Monster
@@ -7,7 +9,7 @@ namespace ProjArrow.monsters.monster
             scale = 0.3f;
             texIdx = 8;
             defIdx = 4;
-            ai = ProjArrow.character.ai.AICatalog.AI_MONK;
+            ai = AICatalog.AI_MONK;
             bloodType = BLOOD_RED;
             maxhp = 100;
             woodshield = false;

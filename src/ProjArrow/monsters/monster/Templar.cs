@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using ProjArrow.character.ai;
 
 namespace ProjArrow.monsters.monster
 {
@@ -10,9 +11,9 @@ namespace ProjArrow.monsters.monster
             scale = 0.3f;
             texIdx = 9;
             defIdx = 5;
-            ai = 1;
+            ai = AICatalog.AI_BRUISER;
 
-            bloodType = 0;
+            bloodType = BLOOD_RED;
             // 500 hp, twenty-five times a Guard's 20; it also sets maxPoise and giant, which Guard
             // leaves unset.
             maxhp = 500;
