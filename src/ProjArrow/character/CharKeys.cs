@@ -29,7 +29,7 @@ namespace ProjArrow.character
     private GamePadState pgs = new GamePadState();
     private KeyboardState pks = new KeyboardState();
     /// <summary>
-    /// Never set in the shown code, so KeyCounter stays false unless set elsewhere.
+    /// Nothing sets it, so KeyCounter stays false.
     /// </summary>
     private float counterFrame = 0;
     public bool keyGrab;
@@ -131,10 +131,10 @@ namespace ProjArrow.character
             && pks.IsKeyUp(Keys.Enter))
           keyJump = true;
 
-        // Escape grabs in gameState 0 and otherwise toggles pause.
+        // Escape grabs in the lobby and otherwise toggles pause.
         if (ks.IsKeyDown(Keys.Escape) && pks.IsKeyUp(Keys.Escape))
         {
-          if ( director.GameStateMgr.gameState == 0)
+          if ( director.GameStateMgr.gameState == director.GameStateMgr.GAME_STATE_MENU)
           {
             keyGrab = true;
           }
@@ -234,15 +234,15 @@ namespace ProjArrow.character
 
     private void PressPause()
     {
-      // Pause only toggles in gameState 1 for a character bound to an input slot.
-      if (director.GameStateMgr.gameState == 1 && c.keyIdx > -1)
+      // Pause only toggles in play for a character bound to an input slot.
+      if (director.GameStateMgr.gameState == director.GameStateMgr.GAME_STATE_PLAYING && c.keyIdx > -1)
       {
         director.GameStateMgr.pause = !director.GameStateMgr.pause;
         if (director.GameStateMgr.pause)
         {
           menu.MenuMgr.keyIdx = c.keyIdx;
-          menu.MenuMgr.state = 2;
-          menu.MenuMgr.level = 0;
+          menu.MenuMgr.state = menu.MenuMgr.STATE_IN;
+          menu.MenuMgr.level = menu.MenuMgr.LEVEL_PAUSE;
           menu.MenuMgr.transFrame = 0;
         }
       }

@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
+using ProjArrow.character;
 
 namespace ProjArrow.director
 {
@@ -41,8 +42,8 @@ namespace ProjArrow.director
         public static void Init()
         {
             // Four pad and player slots. The game starts on the splash screen with a fade-in.
-            playerState = new int[4];
-            gs = new GamePadState[4];
+            playerState = new int[CharMgr.PLAYER_SLOTS];
+            gs = new GamePadState[CharMgr.PLAYER_SLOTS];
             transState = TRANS_STATE_IN;
             transFrame = 0;
             gameState = GAME_STATE_SPLASH;

@@ -167,8 +167,8 @@ namespace ProjArrow.menu
                 case GOAL_END_GAME:
                   {
                     //### Set to Main Menu
-                    GameStateMgr.transState = 0;
-                    GameStateMgr.gameState = 0;
+                    GameStateMgr.transState = GameStateMgr.TRANS_STATE_IN;
+                    GameStateMgr.gameState = GameStateMgr.GAME_STATE_MENU;
                     GameStateMgr.transFrame = 0;
                     GameStateMgr.pause = false;
                     GameStateMgr.SetToMenu();

@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
+using ProjArrow.character;
 
 namespace ProjectTower.player
 {
@@ -13,7 +14,7 @@ namespace ProjectTower.player
         static public void Init()
         {
             // Exactly four slots, one per local player; each Player receives its slot index.
-            player = new Player[4];
+            player = new Player[CharMgr.PLAYER_SLOTS];
 
             for( int i=0; i<player.Length; i++ )
             {
