@@ -11,15 +11,15 @@ namespace ProjArrow.character
             Map map = MapMgr.Map();
             // Coordinates are divided by the tile size, 200 wide by 150 high, so (450, 320) reads
             // column 2, row 2.
-            int x = (int)(v.X / 200f);
-            int y = (int)(v.Y / 150f);
+            int x = (int)(v.X / Map.CELL_WIDTH);
+            int y = (int)(v.Y / Map.CELL_HEIGHT);
 
-            // Any point off the grid reads as 0, the same code as an empty tile.
-            if (x >= 0 && y >= 0 && x < map.xUnits * 10 && y < map.yUnits * 10)
+            // Any point off the grid reads as COL_NONE, the same code as an empty tile.
+            if (x >= 0 && y >= 0 && x < map.xUnits * Map.CELLS_PER_UNIT && y < map.yUnits * Map.CELLS_PER_UNIT)
             {
                 return map.colLayer.col[x, y];
             }
-            return 0;
+            return Map.COL_NONE;
         }
 
         /// <summary>
@@ -29,60 +29,60 @@ namespace ProjArrow.character
         public static bool TestCol(Vector2 v, bool falling, bool ledgeCheck, bool wallJump)
         {
             Map map = MapMgr.Map();
-            int x = (int)(v.X / 200f);
-            int y = (int)(v.Y / 150f);
-            float xFract = (v.X - x * 200f) / 200f;
-            float yFract = (v.Y - y * 150f) / 150f;
+            int x = (int)(v.X / Map.CELL_WIDTH);
+            int y = (int)(v.Y / Map.CELL_HEIGHT);
+            float xFract = (v.X - x * Map.CELL_WIDTH) / Map.CELL_WIDTH;
+            float yFract = (v.Y - y * Map.CELL_HEIGHT) / Map.CELL_HEIGHT;
 
             // Columns past either side are clamped to the edge column, so off-map points read the
             // nearest edge tile. Rows are not clamped, and any row off the grid is not solid.
             if ( x < 0 )
                 x = 0;
-            if ( x >= map.xUnits * 10 )
-                x = map.xUnits * 10 - 1;
+            if ( x >= map.xUnits * Map.CELLS_PER_UNIT )
+                x = map.xUnits * Map.CELLS_PER_UNIT - 1;
 
-            if (x >= 0 && y >= 0 && x < map.xUnits * 10 && y < map.yUnits * 10)
+            if (x >= 0 && y >= 0 && x < map.xUnits * Map.CELLS_PER_UNIT && y < map.yUnits * Map.CELLS_PER_UNIT)
             {
                 switch (map.colLayer.col[x, y])
                 {
-                    // Code 10 blocks everything except a wall-jump test.
-                    case 10:
+                    // An invisible wall blocks everything except a wall-jump test.
+                    case Map.COL_INVIS_WALL:
                         if (wallJump)
                             return false;
                         else
                             return true;
 
-                    case 1:
+                    case Map.COL_FULL:
                         return true;
-                    case 5:
+                    case Map.COL_LEDGE:
                         return ledgeCheck;
 
-                    // Codes 8 and 9 block only while falling, so they can be passed through from
+                    // Trapdoors block only while falling, so they can be passed through from
                     // below.
-                    case (8):
-                    case (9):
+                    case Map.COL_TRAPDOOR_RISE:
+                    case Map.COL_TRAPDOOR_FALL:
                         if (falling)
                             return true;
                         else
                             return false;
 
-                    case 0:
+                    case Map.COL_NONE:
                         return false;
-                    // Slopes count as solid only below their diagonal. With xFract 0.25 on a code
-                    // 2 tile, the surface sits at yFract 0.75.
-                    case 2:
+                    // Slopes count as solid only below their diagonal. With xFract 0.25 on a
+                    // COL_RISE tile, the surface sits at yFract 0.75.
+                    case Map.COL_RISE:
                         if (falling && yFract > 1 - xFract)
                             return true;
                         break;
-                    case 3:
+                    case Map.COL_FALL:
                         if (falling && yFract > xFract)
                             return true;
                         break;
-                    case 6:
+                    case Map.COL_LEDGE_RISE:
                         if (falling && yFract > 1 - xFract)
                             return true;
                         break;
-                    case 7:
+                    case Map.COL_LEDGE_FALL:
                         if (falling && yFract > xFract)
                             return true;
                         break;
@@ -93,32 +93,32 @@ namespace ProjArrow.character
 
 
         /// <summary>
-        /// Only the codes listed below are returned. Codes 1, 10 and any other code read as 0, the
-        /// same as empty.
+        /// Only the codes listed below are returned. COL_FULL, COL_INVIS_WALL and any other code
+        /// read as COL_NONE, the same as empty.
         /// </summary>
         public static int GetGroundCol(Character c)
         {
             Map map = MapMgr.Map();
-            int x = (int)(c.loc.X / 200f);
-            int y = (int)(c.loc.Y / 150f);
+            int x = (int)(c.loc.X / Map.CELL_WIDTH);
+            int y = (int)(c.loc.Y / Map.CELL_HEIGHT);
 
-            if (x >= 0 && y >= 0 && x < map.xUnits * 10 && y < map.yUnits * 10)
+            if (x >= 0 && y >= 0 && x < map.xUnits * Map.CELLS_PER_UNIT && y < map.yUnits * Map.CELLS_PER_UNIT)
             {
                 switch (map.colLayer.col[x, y])
                 {
-                    case 2:
-                    case 3:
-                    case 5:
-                    case 6:
-                    case 7:
-                    case 8:
-                    case 9:
+                    case Map.COL_RISE:
+                    case Map.COL_FALL:
+                    case Map.COL_LEDGE:
+                    case Map.COL_LEDGE_RISE:
+                    case Map.COL_LEDGE_FALL:
+                    case Map.COL_TRAPDOOR_RISE:
+                    case Map.COL_TRAPDOOR_FALL:
                         return map.colLayer.col[x, y];
-                    case 0:
+                    case Map.COL_NONE:
                         return map.colLayer.col[x, y];
                 }
             }
-            return 0;
+            return Map.COL_NONE;
         }
 
 
@@ -133,36 +133,36 @@ namespace ProjArrow.character
                 if (CharCols.TestCol(v, true, true, false))
                     return GetMinY(v);
 
-                v.Y += 150f;
+                v.Y += Map.CELL_HEIGHT;
             }
-            while (v.Y <= MapMgr.Map().yUnits * 150f * 10);
+            while (v.Y <= MapMgr.Map().yUnits * Map.CELL_HEIGHT * Map.CELLS_PER_UNIT);
 
             // If nothing is hit, the ground is the bottom edge of the map.
-            return MapMgr.Map().yUnits * 150f * 10;
+            return MapMgr.Map().yUnits * Map.CELL_HEIGHT * Map.CELLS_PER_UNIT;
         }
 
         /// <summary>
-        /// Returns the surface height at v's column. For a code 3 tile in row 4 with xFract 0.4,
+        /// Returns the surface height at v's column. For a COL_FALL tile in row 4 with xFract 0.4,
         /// this is 600 + 60 = 660.
         /// </summary>
         public static float GetMinY(Vector2 v)
         {
             Map map = MapMgr.Map();
-            int x = (int)(v.X / 200f);
-            int y = (int)(v.Y / 150f);
-            float xFract = (v.X - x * 200f) / 200f;
-            float yFract = (v.Y - y * 150f) / 150f;
+            int x = (int)(v.X / Map.CELL_WIDTH);
+            int y = (int)(v.Y / Map.CELL_HEIGHT);
+            float xFract = (v.X - x * Map.CELL_WIDTH) / Map.CELL_WIDTH;
+            float yFract = (v.Y - y * Map.CELL_HEIGHT) / Map.CELL_HEIGHT;
 
             if (x < 0)
                 x = 0;
-            if (x >= map.xUnits * 10)
-                x = map.xUnits * 10 - 1;
+            if (x >= map.xUnits * Map.CELLS_PER_UNIT)
+                x = map.xUnits * Map.CELLS_PER_UNIT - 1;
 
-            // Requires y > 0 so the row above can be read. When that row holds a 2 or 3 slope, the
-            // height is measured from that tile, with yFract shifted by one row.
-            if (x >= 0 && y > 0 && x < map.xUnits * 10 && y < map.yUnits * 10)
+            // Requires y > 0 so the row above can be read. When that row holds a COL_RISE or COL_FALL
+            // slope, the height is measured from that tile, with yFract shifted by one row.
+            if (x >= 0 && y > 0 && x < map.xUnits * Map.CELLS_PER_UNIT && y < map.yUnits * Map.CELLS_PER_UNIT)
             {
-                if (map.colLayer.col[x, (y - 1)] == 2 || map.colLayer.col[x, (y - 1)] == 3)
+                if (map.colLayer.col[x, (y - 1)] == Map.COL_RISE || map.colLayer.col[x, (y - 1)] == Map.COL_FALL)
                 {
                     if (yFract < 10f)
                     {
@@ -176,55 +176,55 @@ namespace ProjArrow.character
 
             // Codes not listed keep yFract, so the result is v.Y unchanged.
             float tmpY = yFract;
-            if (x >= 0 && y >= 0 && x < map.xUnits * 10 && y < map.yUnits * 10)
+            if (x >= 0 && y >= 0 && x < map.xUnits * Map.CELLS_PER_UNIT && y < map.yUnits * Map.CELLS_PER_UNIT)
             {
                 switch (map.colLayer.col[x, y])
                 {
-                    case 0:
-                    case 1:
-                    case 5:
+                    case Map.COL_NONE:
+                    case Map.COL_FULL:
+                    case Map.COL_LEDGE:
                         tmpY = 0;
                         break;
-                    case 2:
-                    case 6:
+                    case Map.COL_RISE:
+                    case Map.COL_LEDGE_RISE:
                         tmpY = 1.0f - xFract;
                         break;
-                    case 3:
-                    case 7:
+                    case Map.COL_FALL:
+                    case Map.COL_LEDGE_FALL:
                         tmpY = xFract;
                         break;
-                    case 8:
+                    case Map.COL_TRAPDOOR_RISE:
                         tmpY = 1.0f - xFract;
                         break;
-                    case 9:
+                    case Map.COL_TRAPDOOR_FALL:
                         tmpY = xFract;
                         break;
                 }
             }
-            return y * 150f + (tmpY * 150f);
+            return y * Map.CELL_HEIGHT + (tmpY * Map.CELL_HEIGHT);
         }
 
 
 
         /// <summary>
-        /// True only when moving from a non-ledge tile down into a code 5 tile. This also snaps
+        /// True only when moving from a non-ledge tile down into a COL_LEDGE tile. This also snaps
         /// c.loc.Y to the top of that tile.
         /// </summary>
         internal static bool TestLedge(Vector2 pLoc, Vector2 v, Character c)
         {
             Map map = MapMgr.Map();
-            int pX = (int)(pLoc.X / 200f);
-            int pY = (int)(pLoc.Y / 150f);
-            int x = (int)(v.X / 200f);
-            int y = (int)(v.Y / 150f);
+            int pX = (int)(pLoc.X / Map.CELL_WIDTH);
+            int pY = (int)(pLoc.Y / Map.CELL_HEIGHT);
+            int x = (int)(v.X / Map.CELL_WIDTH);
+            int y = (int)(v.Y / Map.CELL_HEIGHT);
 
-            if (x >= 0 && y >= 0 && x < map.xUnits * 10 && y < map.yUnits * 10 && y > pY) // Making sure we're testing on the map
+            if (x >= 0 && y >= 0 && x < map.xUnits * Map.CELLS_PER_UNIT && y < map.yUnits * Map.CELLS_PER_UNIT && y > pY) // Making sure we're testing on the map
             {
-                if (pX >= 0 && pY >= 0 && pX < map.xUnits * 10 && pY < map.yUnits * 10) // Making sure we're reading valid data
+                if (pX >= 0 && pY >= 0 && pX < map.xUnits * Map.CELLS_PER_UNIT && pY < map.yUnits * Map.CELLS_PER_UNIT) // Making sure we're reading valid data
                 {
-                    if ( (map.colLayer.col[pX, pY] != 5) && (map.colLayer.col[x, y] == 5) )
+                    if ( (map.colLayer.col[pX, pY] != Map.COL_LEDGE) && (map.colLayer.col[x, y] == Map.COL_LEDGE) )
                     {
-                        c.loc.Y = y * 150f;
+                        c.loc.Y = y * Map.CELL_HEIGHT;
                         return true;
                     }
                 }
@@ -239,69 +239,69 @@ namespace ProjArrow.character
         internal static float GetLedgeY(Vector2 p, Vector2 v)
         {
             Map map = MapMgr.Map();
-            int pX = (int)(p.X / 200f);
-            int pY = (int)(p.Y / 150f);
+            int pX = (int)(p.X / Map.CELL_WIDTH);
+            int pY = (int)(p.Y / Map.CELL_HEIGHT);
 
-            int x = (int)(v.X / 200f);
-            int y = (int)(v.Y / 150f);
-            float xFract = (v.X - x * 200f) / 200f;
+            int x = (int)(v.X / Map.CELL_WIDTH);
+            int y = (int)(v.Y / Map.CELL_HEIGHT);
+            float xFract = (v.X - x * Map.CELL_WIDTH) / Map.CELL_WIDTH;
 
-            int last = 0;
+            int last = Map.COL_NONE;
 
             if (x < 0)
                 x = 0;
-            if (x >= map.xUnits * 10)
-                x = map.xUnits * 10 - 1;
+            if (x >= map.xUnits * Map.CELLS_PER_UNIT)
+                x = map.xUnits * Map.CELLS_PER_UNIT - 1;
 
-            if (x >= 0 && y >= 0 && x < map.xUnits * 10 && y < map.yUnits * 10)
+            if (x >= 0 && y >= 0 && x < map.xUnits * Map.CELLS_PER_UNIT && y < map.yUnits * Map.CELLS_PER_UNIT)
             {
-                if (pX >= 0 && pY >= 0 && pX < map.xUnits * 10 && pY < map.yUnits * 10) // Making sure we're reading valid data
+                if (pX >= 0 && pY >= 0 && pX < map.xUnits * Map.CELLS_PER_UNIT && pY < map.yUnits * Map.CELLS_PER_UNIT) // Making sure we're reading valid data
                 {
                     last = map.colLayer.col[x, y];
 
-                    // Moving right off a slope, codes 2, 6 and 8 step up a row and codes 3 and 7
-                    // step down a row. Code 9 also steps down, unless the cell just above v is
-                    // empty or a code 6 tile.
+                    // Moving right off a slope, rising slopes and trapdoors step up a row and falling
+                    // slopes step down a row. A falling trapdoor also steps down, unless the cell just
+                    // above v is empty or a rising ledge.
                     if (x > pX)
                     {
                         switch (map.colLayer.col[pX, pY])
                         {
-                            case 2:
-                            case 6:
-                            case 8:
+                            case Map.COL_RISE:
+                            case Map.COL_LEDGE_RISE:
+                            case Map.COL_TRAPDOOR_RISE:
                                 y = pY - 1; //ledgeCheck
                                 break;
-                            case 3:
-                            case 7:
+                            case Map.COL_FALL:
+                            case Map.COL_LEDGE_FALL:
                                 y = pY + 1; //ledgeCheck
                                 break;
-                            case 9:
-                                int yn = (int)((v.Y - 1) / 150f);
-                                if (yn < 0 || (map.colLayer.col[x, yn] != 0 && map.colLayer.col[x, yn] != 6)) //ledgeCheck
+                            case Map.COL_TRAPDOOR_FALL:
+                                int yn = (int)((v.Y - 1) / Map.CELL_HEIGHT);
+                                if (yn < 0 || (map.colLayer.col[x, yn] != Map.COL_NONE && map.colLayer.col[x, yn] != Map.COL_LEDGE_RISE)) //ledgeCheck
                                     y = pY + 1; //ledgeCheck
                                 break;
                         }
                     }
 
-                    // Moving left is the mirror case: codes 2 and 6 step down, codes 3, 7 and 9
-                    // step up, and code 8 steps down unless the cell above is empty or a code 7
-                    // tile.
+                    // Moving left is the mirror case: rising slopes step down, falling slopes and
+                    // trapdoors step up, and a rising trapdoor steps down unless the cell above is
+                    // empty or a falling ledge.
                     if (x < pX)
                     {
                         switch (map.colLayer.col[pX, pY])
                         {
-                            case 2:
-                            case 6: //ledgeCheck
+                            case Map.COL_RISE:
+                            case Map.COL_LEDGE_RISE: //ledgeCheck
                                 y = pY + 1; //ledgeCheck
                                 break;
-                            case 3:
-                            case 7:
-                            case 9:
+                            case Map.COL_FALL:
+                            case Map.COL_LEDGE_FALL:
+                            case Map.COL_TRAPDOOR_FALL:
                                 y = pY - 1; //ledgeCheck
                                 break;
-                            case 8:
-                                int yn = (int)((v.Y - 1) / 150f);
-                                if (yn >= 0 && (map.colLayer.col[x, yn] == 0 || map.colLayer.col[x, yn] == 7))
+                            case Map.COL_TRAPDOOR_RISE:
+                                int yn = (int)((v.Y - 1) / Map.CELL_HEIGHT);
+                                if (yn >= 0 && (map.colLayer.col[x, yn] == Map.COL_NONE || map.colLayer.col[x, yn] == Map.COL_LEDGE_FALL))
                                 {}
                                 else
                                     y = pY + 1; //ledgeCheck
@@ -309,38 +309,38 @@ namespace ProjArrow.character
                         }                                  
                     }
 
-                    // A code 8 or 9 tile with empty space above it lands on the top of the chosen
+                    // A trapdoor tile with empty space above it lands on the top of the chosen
                     // row instead of its slope.
                     switch (last) 
                     {
-                        case (8):
-                        case (9):
-                            int yn = (int)((v.Y - 1) / 150f);
-                            if (yn >= 0 && map.colLayer.col[x, yn] == 0)
-                                return y * 150f; //ledgeCheck
+                        case Map.COL_TRAPDOOR_RISE:
+                        case Map.COL_TRAPDOOR_FALL:
+                            int yn = (int)((v.Y - 1) / Map.CELL_HEIGHT);
+                            if (yn >= 0 && map.colLayer.col[x, yn] == Map.COL_NONE)
+                                return y * Map.CELL_HEIGHT; //ledgeCheck
                             break;
                     }
                     // A step off the top or bottom row leaves the grid, so no surface is found.
-                    if (y < 0 || y >= map.yUnits * 10)
+                    if (y < 0 || y >= map.yUnits * Map.CELLS_PER_UNIT)
                         return v.Y;
                     last = map.colLayer.col[x, y];
 
 
-                    // For example, code 2 in row 3 with xFract 0.25 gives 450 + 150 - 37.5 =
+                    // For example, COL_RISE in row 3 with xFract 0.25 gives 450 + 150 - 37.5 =
                     // 562.5.
                     switch(last)
                     {
-                        case 2:
-                        case 6:
-                        case 8: //ledgeCheck
-                            return y * 150f + 150f - xFract * 150f;
-                        case 3:
-                        case 7:
-                        case 9: //ledgeCheck
-                            return y * 150f + xFract * 150f;
-                        case 1:
-                        case 5:
-                            return y * 150f;
+                        case Map.COL_RISE:
+                        case Map.COL_LEDGE_RISE:
+                        case Map.COL_TRAPDOOR_RISE: //ledgeCheck
+                            return y * Map.CELL_HEIGHT + Map.CELL_HEIGHT - xFract * Map.CELL_HEIGHT;
+                        case Map.COL_FALL:
+                        case Map.COL_LEDGE_FALL:
+                        case Map.COL_TRAPDOOR_FALL: //ledgeCheck
+                            return y * Map.CELL_HEIGHT + xFract * Map.CELL_HEIGHT;
+                        case Map.COL_FULL:
+                        case Map.COL_LEDGE:
+                            return y * Map.CELL_HEIGHT;
                     }
 
                 }
