@@ -45,7 +45,7 @@ namespace ProjArrow.character
             // land while the hang runs.
             hangFrame = 1;
             // find destination for hang - upper part of the screen
-            float ylim = (MapMgr.Map().yUnits * 150 * 10) * Rand.GetRandomFloat(0.4f, 0.6f);
+            float ylim = (MapMgr.Map().yUnits * Map.CELL_HEIGHT * Map.CELLS_PER_UNIT) * Rand.GetRandomFloat(0.4f, 0.6f);
             float yint = Rand.GetRandomFloat(20, 30);
             // make sure there will be break at the start of the travel
             float upLim = Rand.GetRandomFloat(100, 400);
@@ -220,11 +220,11 @@ namespace ProjArrow.character
             if (c.keyIdx < 0)
             {
                 // Uncontrolled characters are kept 64 units inside both map edges; map width in
-                // units is xUnits * 10 * 200, with 200 being one column chunk.
+                // units is xUnits * CELLS_PER_UNIT * CELL_WIDTH.
                 if (c.loc.X < 64)
                     c.loc.X = 64;
-                if (c.loc.X > MapMgr.Map().xUnits * 10 * 200 - 64)
-                    c.loc.X = MapMgr.Map().xUnits * 10 * 200 - 64;
+                if (c.loc.X > MapMgr.Map().xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH - 64)
+                    c.loc.X = MapMgr.Map().xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH - 64;
             }
 
             // current animation name decides what decisions we check
@@ -391,11 +391,11 @@ namespace ProjArrow.character
                         //down + z: drop from platform
                         bool onLedge = false;
 
-                        // Collision types 5 to 7 one unit below the feet count as droppable ground
+                        // Ledges one unit below the feet count as droppable ground
                         // here; down plus jump on them drops through instead of jumping.
                         switch (CharCols.GetCol(c.loc + new Vector2(0, 1)))
                         {
-                            case 5: case 6: case 7:
+                            case Map.COL_LEDGE: case Map.COL_LEDGE_RISE: case Map.COL_LEDGE_FALL:
                                 onLedge = true;
                                 break;
                         }
@@ -776,7 +776,7 @@ namespace ProjArrow.character
             {
                 // For these ground types, a missing floor 30 units to one side pushes idle or
                 // walking characters back toward the floor at 500.
-                case 0: case 1: case 5:
+                case Map.COL_NONE: case Map.COL_FULL: case Map.COL_LEDGE:
                     {
                         if ((!CharCols.TestCol(c.loc + new Vector2(-30, 1), true, true, false)) ||
                              (!CharCols.TestCol(c.loc + new Vector2(30, 1), true, true, false)))
@@ -814,7 +814,7 @@ namespace ProjArrow.character
         {
             float SIDE_BOUND = 50; // horizontal bounding walls within each regular cube
             float TOP_BOUND = 80; // upper bound used for ceiling checks
-            float CHUNK = 200; //: horizontal
+            float CHUNK = Map.CELL_WIDTH; //: horizontal
 
             // all walking is done in steps to avoid skipping collisions
             float step = 16;
@@ -871,21 +871,21 @@ namespace ProjArrow.character
                             {
                                 switch (lastCol)
                                 {
-                                    case 3: case 7:
+                                    case Map.COL_FALL: case Map.COL_LEDGE_FALL:
                                         {
-                                            c.loc.Y = (int)(pLoc.Y / 150) * 150 + 150;
+                                            c.loc.Y = (int)(pLoc.Y / Map.CELL_HEIGHT) * Map.CELL_HEIGHT + Map.CELL_HEIGHT;
                                             break;
                                         }
-                                    case 2: case 6:
+                                    case Map.COL_RISE: case Map.COL_LEDGE_RISE:
                                         {
-                                            c.loc.Y = (int)(pLoc.Y / 150) * 150;
+                                            c.loc.Y = (int)(pLoc.Y / Map.CELL_HEIGHT) * Map.CELL_HEIGHT;
                                             break;
                                         }
-                                    case 1: case 5:
+                                    case Map.COL_FULL: case Map.COL_LEDGE:
                                         {
                                             switch (col)
                                             {
-                                                case 2: case 6:
+                                                case Map.COL_RISE: case Map.COL_LEDGE_RISE:
                                                     {
                                                         // Going from flat ground onto a downward slope edge
                                                         // counts as falling off; skip keeps the ground snap
@@ -903,21 +903,21 @@ namespace ProjArrow.character
                             {
                                 switch (lastCol)
                                 {
-                                    case 2: case 6:
+                                    case Map.COL_RISE: case Map.COL_LEDGE_RISE:
                                         {
-                                            c.loc.Y = (int)(pLoc.Y / 150) * 150 + 150;
+                                            c.loc.Y = (int)(pLoc.Y / Map.CELL_HEIGHT) * Map.CELL_HEIGHT + Map.CELL_HEIGHT;
                                             break;
                                         }
-                                    case 3: case 7:
+                                    case Map.COL_FALL: case Map.COL_LEDGE_FALL:
                                         {
-                                            c.loc.Y = (int)(pLoc.Y / 150) * 150;
+                                            c.loc.Y = (int)(pLoc.Y / Map.CELL_HEIGHT) * Map.CELL_HEIGHT;
                                             break;
                                         }
-                                    case 1: case 5:
+                                    case Map.COL_FULL: case Map.COL_LEDGE:
                                         {
                                             switch (col)
                                             {
-                                                case 3: case 7:
+                                                case Map.COL_FALL: case Map.COL_LEDGE_FALL:
                                                     {
                                                         Falloff(pLoc);
                                                         skip = true;
@@ -965,8 +965,8 @@ namespace ProjArrow.character
                         // Crossing a 150-unit row while falling forces the collision test to treat
                         // the cell as solid from above.
                         bool forceUp =
-                            (((int)(pLoc.Y / 150)) !=
-                             ((int)(c.loc.Y / 150)));
+                            (((int)(pLoc.Y / Map.CELL_HEIGHT)) !=
+                             ((int)(c.loc.Y / Map.CELL_HEIGHT)));
 
                         if (CharCols.TestCol(c.loc, falling, forceUp, false))
                         {
@@ -974,9 +974,9 @@ namespace ProjArrow.character
                             int col2 = CharCols.GetGroundCol(c);
                             switch (col2)
                             {
-                                case 0: case 1: case 4: case 5:
+                                case Map.COL_NONE: case Map.COL_FULL: case Map.COL_SPIKES: case Map.COL_LEDGE:
                                     break;
-                                case 2: case 3: case 6: case 7:
+                                case Map.COL_RISE: case Map.COL_FALL: case Map.COL_LEDGE_RISE: case Map.COL_LEDGE_FALL:
                                     {
                                         // On slope types the height comes from the ledge rather
                                         // than the floor.
@@ -1024,7 +1024,7 @@ namespace ProjArrow.character
                     {
                         // Snaps the character 50 units from the right edge of its 200-wide chunk
                         // so it sits against the wall.
-                        c.loc.X = ((int)(c.loc.X / 200)) * 200 + 200 - 50;
+                        c.loc.X = ((int)(c.loc.X / Map.CELL_WIDTH)) * Map.CELL_WIDTH + Map.CELL_WIDTH - 50;
                         c.face = 1;
                         c.anim.SetAnimation("wall");
                     }
@@ -1034,7 +1034,7 @@ namespace ProjArrow.character
                     if (((CharCols.TestCol(c.loc + new Vector2(-80, -50), true, false, true)) &&
                           (CharCols.TestCol(c.loc + new Vector2(-80, 0), true, false, true))))
                     {
-                        c.loc.X = ((int)(c.loc.X / 200)) * 200 + 50;
+                        c.loc.X = ((int)(c.loc.X / Map.CELL_WIDTH)) * Map.CELL_WIDTH + 50;
                         c.face = 0;
                         c.anim.SetAnimation("wall");
                     }
