@@ -49,29 +49,29 @@ namespace ProjArrow.map.mapGen
 
 
             // The grid is xUnits*10 by yUnits*10 tiles. The top row gets no tile (-1) but has
-            // collision value TILE_PLAT. The bottom two rows are grass over earth with collision
-            // 1.
-            for (int i = 0; i < map.xUnits * 10; i++)
+            // collision COL_INVIS_WALL. The bottom two rows are grass over earth with collision
+            // COL_FULL.
+            for (int i = 0; i < map.xUnits * Map.CELLS_PER_UNIT; i++)
             {
-                SetTile(map, i, 0, -1, TILE_PLAT);
-                SetTile(map, i, map.yUnits * 10 - 1, TILE_EARTH, 1);
-                SetTile(map, i, map.yUnits * 10 - 2, TILE_GRASS, 1);
+                SetTile(map, i, 0, -1, Map.COL_INVIS_WALL);
+                SetTile(map, i, map.yUnits * Map.CELLS_PER_UNIT - 1, TILE_EARTH, Map.COL_FULL);
+                SetTile(map, i, map.yUnits * Map.CELLS_PER_UNIT - 2, TILE_GRASS, Map.COL_FULL);
             }
 
             // The side walls stop one row short of the bottom, leaving the earth row in place.
-            for (int j = 0; j < map.yUnits * 10-1; j++)
+            for (int j = 0; j < map.yUnits * Map.CELLS_PER_UNIT-1; j++)
             {
-                SetTile(map, 0, j, TILE_STOCKADE, 1);
-                SetTile(map, map.xUnits * 10 - 1, j, TILE_STOCKADE, 1);
+                SetTile(map, 0, j, TILE_STOCKADE, Map.COL_FULL);
+                SetTile(map, map.xUnits * Map.CELLS_PER_UNIT - 1, j, TILE_STOCKADE, Map.COL_FULL);
             }
 
-            // Fifty random platform tiles with collision 5. The lower bounds keep them off the
+            // Fifty random platform tiles with collision COL_LEDGE. The lower bounds keep them off the
             // left wall and out of the top two rows.
             for (int i = 0; i < 50; i++)
             {
-                int x = Rand.GetRandomInt(1, map.xUnits * 10 - 1);
-                int y = Rand.GetRandomInt(2, map.yUnits * 10 - 2);
-                SetTile(map, x, y,TILE_PLAT, 5);
+                int x = Rand.GetRandomInt(1, map.xUnits * Map.CELLS_PER_UNIT - 1);
+                int y = Rand.GetRandomInt(2, map.yUnits * Map.CELLS_PER_UNIT - 2);
+                SetTile(map, x, y,TILE_PLAT, Map.COL_LEDGE);
             }
 
 
@@ -81,11 +81,11 @@ namespace ProjArrow.map.mapGen
             {
                 for (int y = map.yUnits * 5 -1 ; y < map.yUnits * 5 + 1; y++)
                 {
-                    SetTile(map, x, y, 0, 1);
+                    SetTile(map, x, y, TILE_WOOD, Map.COL_FULL);
                 }
             }
 
-            // lDoor[i] puts a door in vertical unit i, at row (i+1)*10-3 with collision 0. A solid
+            // lDoor[i] puts a door in vertical unit i, at row (i+1)*10-3 with collision COL_NONE. A solid
             // wood tile sits under it. For example, i=0 gives the door at row 7 and the solid tile
             // at row 8.
             if (mapGenNode.lDoor!=null)
@@ -97,18 +97,18 @@ namespace ProjArrow.map.mapGen
                     {
                         if (start == -1)
                             start = i;
-                        SetTile(map, 0, (i + 1) * 10 - 3, TILE_STOCKADE_DOOR, 0);
-                        SetTile(map, 0, (i + 1) * 10 - 2, 0, 1);
+                        SetTile(map, 0, (i + 1) * Map.CELLS_PER_UNIT - 3, TILE_STOCKADE_DOOR, Map.COL_NONE);
+                        SetTile(map, 0, (i + 1) * Map.CELLS_PER_UNIT - 2, TILE_WOOD, Map.COL_FULL);
                     }
                 }
                 // Rows above a point 5 to 9 rows short of the first door unit's bottom are opened:
-                // no tile, collision TILE_PLAT. If no entry is true, start stays -1, the result is
+                // no tile, collision COL_INVIS_WALL. If no entry is true, start stays -1, the result is
                 // negative and nothing is opened.
-                start = (start + 1) * 10 - Rand.GetRandomInt(5, 9);
+                start = (start + 1) * Map.CELLS_PER_UNIT - Rand.GetRandomInt(5, 9);
 
                 for (int i = 0; i < start; i++)
                 {
-                    SetTile(map, 0, i, -1, TILE_PLAT);
+                    SetTile(map, 0, i, -1, Map.COL_INVIS_WALL);
                 }
 
             }
@@ -122,15 +122,15 @@ namespace ProjArrow.map.mapGen
                     {
                         if (start == -1)
                             start = i;
-                        SetTile(map, map.xUnits * 10 - 1, (i + 1) * 10 - 3, TILE_STOCKADE_DOOR, 0);
-                        SetTile(map, map.xUnits * 10 - 1, (i + 1) * 10 - 2, 0, 1);
+                        SetTile(map, map.xUnits * Map.CELLS_PER_UNIT - 1, (i + 1) * Map.CELLS_PER_UNIT - 3, TILE_STOCKADE_DOOR, Map.COL_NONE);
+                        SetTile(map, map.xUnits * Map.CELLS_PER_UNIT - 1, (i + 1) * Map.CELLS_PER_UNIT - 2, TILE_WOOD, Map.COL_FULL);
                     }
                 }
-                start = (start + 1) * 10 - Rand.GetRandomInt(5, 9);
+                start = (start + 1) * Map.CELLS_PER_UNIT - Rand.GetRandomInt(5, 9);
 
                 for (int i = 0; i < start; i++)
                 {
-                    SetTile(map, map.xUnits * 10 - 1, i, -1, TILE_PLAT);
+                    SetTile(map, map.xUnits * Map.CELLS_PER_UNIT - 1, i, -1, Map.COL_INVIS_WALL);
                 }
 
             }
@@ -146,17 +146,17 @@ namespace ProjArrow.map.mapGen
         /// </summary>
         public void DoOutline(Map map, int ceiling, int ceilingCol, int wall,int wallCol,  int floor, int floorCol,int floor2, int floor2Col)
         {
-            for (int i = 0; i < map.xUnits*10; i++)
+            for (int i = 0; i < map.xUnits * Map.CELLS_PER_UNIT; i++)
             {
                 SetTile(map, i, 0, wall, ceilingCol);
-                SetTile(map,i,map.yUnits*10-1,floor,floorCol);
-                SetTile(map, i, map.yUnits * 10 - 2, floor2, floor2Col);
+                SetTile(map,i,map.yUnits * Map.CELLS_PER_UNIT-1,floor,floorCol);
+                SetTile(map, i, map.yUnits * Map.CELLS_PER_UNIT - 2, floor2, floor2Col);
             }
 
-            for (int i = 0; i < map.yUnits*10-1; i++)
+            for (int i = 0; i < map.yUnits * Map.CELLS_PER_UNIT-1; i++)
             {
                 SetTile(map, 0, i, wall, wallCol);
-                SetTile(map, map.xUnits * 10 - 1, i, wall, wallCol);
+                SetTile(map, map.xUnits * Map.CELLS_PER_UNIT - 1, i, wall, wallCol);
             }
         }
 
@@ -202,7 +202,7 @@ namespace ProjArrow.map.mapGen
                 int count = (int)((br.X - tl.X) / 500);
                 for (int i = 0; i <= count; i++)
                 {
-                    float x = (float)i / (float)count * (br.X - tl.X) + tl.X;
+                    float x = (float)i / count * (br.X - tl.X) + tl.X;
                     AddSeg(map, layer, new Vector2(x, br.Y - 200), new Vector2(2, 1), Rand.GetRandomFloat(-0.1f, 0.1f), Rand.CoinToss(0.5f), 4, FOREST_GRASSBLOCK);
 
                     // Copses appear at 60% on layers 0 and 1, drawn 1.5x taller on three-unit-tall
@@ -221,14 +221,14 @@ namespace ProjArrow.map.mapGen
             }
             #endregion
             #region make tents
-            Vector2 tlTent = map.GetTL(6);
-            Vector2 brTent = map.GetBR(6);
-            // Tents every 280 across layer 6, lifted 90 to 120 above its bottom.
+            Vector2 tlTent = map.GetTL(Layer.FORE);
+            Vector2 brTent = map.GetBR(Layer.FORE);
+            // Tents every 280 across the FORE layer, lifted 90 to 120 above its bottom.
             int tentCount = (int)((brTent.X - tlTent.X) / 280);
             for (int i = 0; i <=tentCount; i++)
             {
-                float x = (float)i / (float)tentCount * (brTent.X - tlTent.X) + tlTent.X;
-                AddSeg(map, 6, new Vector2(x, brTent.Y-Rand.GetRandomFloat(90,120)), new Vector2(1, 1), Rand.GetRandomFloat(-0.1f, 0.1f), Rand.CoinToss(0.5f), 4, FOREST_TENT);
+                float x = (float)i / tentCount * (brTent.X - tlTent.X) + tlTent.X;
+                AddSeg(map, Layer.FORE, new Vector2(x, brTent.Y-Rand.GetRandomFloat(90,120)), new Vector2(1, 1), Rand.GetRandomFloat(-0.1f, 0.1f), Rand.CoinToss(0.5f), 4, FOREST_TENT);
 
             }
             #endregion
@@ -251,7 +251,7 @@ namespace ProjArrow.map.mapGen
             // yUnits 2 the y values range from 1500 to 3000.
             for (int i = 0; i < 10; i++)
             {
-                AddFog(map, Rand.GetRandomVec2(0, map.xUnits * 200f * 10f, map.yUnits * 150f * 10f * 0.5f, map.yUnits * 150f * 10f));
+                AddFog(map, Rand.GetRandomVec2(0, map.xUnits * Map.CELL_WIDTH * Map.CELLS_PER_UNIT, map.yUnits * Map.CELL_HEIGHT * Map.CELLS_PER_UNIT * 0.5f, map.yUnits * Map.CELL_HEIGHT * Map.CELLS_PER_UNIT));
             }
             #endregion
         }
