@@ -31,46 +31,46 @@ namespace ProjectTower.hud {
 		/// them on the sheet and GetLength gives them a 50-unit advance. A new icon needs a case in
 		/// both.
 		/// </summary>
-		public const char CHAR_DPAD_LEFT=((char)'ȶ');
-		public const char CHAR_DPAD_RIGHT=((char)'ȷ');
-		public const char CHAR_DPAD_UP=((char)'ȸ');
-		public const char CHAR_DPAD_DOWN=((char)'ȹ');
-		public const char CHAR_LT=((char)'Ⱥ');
-		public const char CHAR_RT=((char)'Ȼ');
-		public const char CHAR_LB=((char)'ȼ');
-		public const char CHAR_RB=((char)'Ƚ');
-		public const char CHAR_X=((char)'Ⱦ');
-		public const char CHAR_Y=((char)'ȿ');
+		public const char CHAR_DPAD_LEFT='ȶ';
+		public const char CHAR_DPAD_RIGHT='ȷ';
+		public const char CHAR_DPAD_UP='ȸ';
+		public const char CHAR_DPAD_DOWN='ȹ';
+		public const char CHAR_LT='Ⱥ';
+		public const char CHAR_RT='Ȼ';
+		public const char CHAR_LB='ȼ';
+		public const char CHAR_RB='Ƚ';
+		public const char CHAR_X='Ⱦ';
+		public const char CHAR_Y='ȿ';
 		/// <summary>
 		/// CHAR_A is the plain '+' character, so every '+' in a string draws as the A-button icon
 		/// and advances 39 units.
 		/// </summary>
-		public const char CHAR_A=((char)'+');
-		public const char CHAR_B=((char)'Ɂ');
-		public const char CHAR_BACK=((char)'ɂ');
-		public const char CHAR_START=((char)'Ƀ');
-		public const char CHAR_STRENGTH=((char)'Ʉ');
-		public const char CHAR_DEFENSE=((char)'Ʌ');
-		public const char CHAR_SPEED=((char)'Ɇ');
-		public const char CHAR_ANARCHI=((char)'ɇ');
-		public const char CHAR_HP=((char)'Ɉ');
-		public const char CHAR_MP=((char)'ɉ');
-		public const char CHAR_FIRE=((char)'Ɋ');
-		public const char CHAR_LIGHTNING=((char)'ɋ');
-		public const char CHAR_POISON=((char)'Ɍ');
-		public const char CHAR_ACID=((char)'ɍ');
-		public const char CHAR_DEF_FIRE=((char)'Ɏ');
-		public const char CHAR_DEF_LIGHTNING=((char)'ɐ');
-		public const char CHAR_DEF_POISON=((char)'ɑ');
-		public const char CHAR_DEF_ACID=((char)'ɒ');
-		public const char CHAR_LEECH=((char)'ɓ');
-		public const char CHAR_KNOCKBACK=((char)'ɔ');
-		public const char CHAR_PIERCING=((char)'ɕ');
-		public const char CHAR_WOUNDING=((char)'ɏ');
-		public const char CHAR_ICE=((char)'ɖ');
-		public const char CHAR_DARK_FIRE=((char)'ɗ');
-		public const char CHAR_CRIPPLING=((char)'ɘ');
-		public const char CHAR_CRITS=((char)'ə');
+		public const char CHAR_A='+';
+		public const char CHAR_B='Ɂ';
+		public const char CHAR_BACK='ɂ';
+		public const char CHAR_START='Ƀ';
+		public const char CHAR_STRENGTH='Ʉ';
+		public const char CHAR_DEFENSE='Ʌ';
+		public const char CHAR_SPEED='Ɇ';
+		public const char CHAR_ANARCHI='ɇ';
+		public const char CHAR_HP='Ɉ';
+		public const char CHAR_MP='ɉ';
+		public const char CHAR_FIRE='Ɋ';
+		public const char CHAR_LIGHTNING='ɋ';
+		public const char CHAR_POISON='Ɍ';
+		public const char CHAR_ACID='ɍ';
+		public const char CHAR_DEF_FIRE='Ɏ';
+		public const char CHAR_DEF_LIGHTNING='ɐ';
+		public const char CHAR_DEF_POISON='ɑ';
+		public const char CHAR_DEF_ACID='ɒ';
+		public const char CHAR_LEECH='ɓ';
+		public const char CHAR_KNOCKBACK='ɔ';
+		public const char CHAR_PIERCING='ɕ';
+		public const char CHAR_WOUNDING='ɏ';
+		public const char CHAR_ICE='ɖ';
+		public const char CHAR_DARK_FIRE='ɗ';
+		public const char CHAR_CRIPPLING='ɘ';
+		public const char CHAR_CRITS='ə';
 		
 		/// <summary>
 		/// Characters at or above this code go through GetSpecialRect instead of the 96-pixel ASCII
@@ -404,8 +404,7 @@ namespace ProjectTower.hud {
 			}
 			// The non-breaking space always takes the top-left cell, whatever the switch set.
 			if(c=='\u00A0') {
-				Rectangle r = new Rectangle(0,0,64,64);
-				return r;
+				return new Rectangle(0,0,64,64);
 			}
 			if(row>=100) {
 				return new Rectangle((row-100)%16*64,1024+(row-100)/16*64,64,64);
@@ -435,7 +434,7 @@ namespace ProjectTower.hud {
 		/// </summary>
 		public static void DrawRunes(StringBuilder s, Vector2 loc, Color color, float size, int align) {
 			int len = 0;
-			int c, i;
+			int i;
 			for(int j=0;j<s.Length;j+=2) {
 				len++;
 			}
@@ -443,19 +442,19 @@ namespace ProjectTower.hud {
 			// runes match the measured width.
 			if(len>4) len = 4;
 			switch(align) {
-				case 1:
+				case ALIGN_CENTER:
 					loc.X -= len*28f*size;
 					break;
-				case 2:
+				case ALIGN_RIGHT:
 					loc.X -= len*56f*size;
 					break;
 				default:
 					break;
 			}
 			for(int j=0;j<s.Length;j+=2) {
-				i = (int) s[j];
+				i = s[j];
 				if(j<s.Length-1) {
-					i += (int) s[j+1];
+					i += s[j+1];
 				}
 				i %= 16;
 				switch(s[j]) {
@@ -498,10 +497,10 @@ namespace ProjectTower.hud {
 			// The offset is measured before the tags are replaced. GetStringSpace counts each '['
 			// as 32 units and skips the next two characters.
 			switch(align) {
-				case 1:
+				case ALIGN_CENTER:
 					loc.X -= GetStringSpace(s, size)*.5f;
 					break;
-				case 2:
+				case ALIGN_RIGHT:
 					loc.X -= GetStringSpace(s, size);
 					break;
 				default:
@@ -651,7 +650,6 @@ namespace ProjectTower.hud {
 		//This is REALLY slow! avoid calling this every frame
 		public static void DrawText(StringBuilder s, Vector2 loc, Color color, float size, int align, float maxLen) {
 			int c;
-			bool colortype;
 			float len;
 			size *= .8f;
 			len = GetStringSpace(s,size);
@@ -661,10 +659,10 @@ namespace ProjectTower.hud {
 			float modifier = maxLen/len;
 			if(modifier>1) modifier = 1;
 			switch(align) {
-				case 1:
+				case ALIGN_CENTER:
 					loc.X -= len*.5f*modifier;
 					break;
-				case 2:
+				case ALIGN_RIGHT:
 					loc.X -= len*modifier;
 					break;
 				default:
@@ -710,22 +708,21 @@ namespace ProjectTower.hud {
 		}
 		
 		/// <summary>
-		/// Draws the digits right to left from the least significant one. Alignment 0 first moves
-		/// loc right by the full width and alignment 1 by half of it. With alignment 2, loc is the
+		/// Draws the digits right to left from the least significant one. ALIGN_LEFT first moves
+		/// loc right by the full width and ALIGN_CENTER by half of it. With ALIGN_RIGHT, loc is the
 		/// right edge. Negative values draw nothing.
 		/// </summary>
 		public static void DrawScore(int s, Vector2 loc, Color color, float size, int align) {
 			int s2;
-			int len = 0;
-			int c, i;
+			int i;
 			char cc;
 			size *= .8f;
-			if(align!=2) {
+			if(align!=ALIGN_RIGHT) {
 				s2 = s;
 				while(s2>0) {
 					i = s2%10;
 					cc = (char)(i+48);
-					loc.X += GetLength(cc)*size*((align==0) ? 1 : .5f);
+					loc.X += GetLength(cc)*size*((align==ALIGN_LEFT) ? 1 : .5f);
 					s2 /= 10;
 				}
 			}
@@ -734,7 +731,7 @@ namespace ProjectTower.hud {
 				i = s%10;
 				cc = (char)(i+48);
 				Rectangle r = new Rectangle((cc-32)%8*64,((cc-32)/8)*64,60,64);
-				if(align==2) {
+				if(align==ALIGN_RIGHT) {
 					loc.X -= GetLength(cc)*size;
 				}
 				SpriteTools.sprite.Draw(texture,loc,r,color,0F,new Vector2(0f,32f),size,SpriteEffects.None,1f);
@@ -757,13 +754,13 @@ namespace ProjectTower.hud {
 			int s = (int)f;
 			int pt = (int)(f*10);
 			size *= .8f;
-			loc = DrawCharacter(pt%10, loc, color, size, 2);
-			loc = DrawCharacter('.', loc, color, size, 2);
+			loc = DrawCharacter(pt%10, loc, color, size, ALIGN_RIGHT);
+			loc = DrawCharacter('.', loc, color, size, ALIGN_RIGHT);
 			if(s==0) {
-				loc = DrawCharacter(0, loc, color, size, 2);
+				loc = DrawCharacter(0, loc, color, size, ALIGN_RIGHT);
 			} else {
 				while(s>0) {
-					loc = DrawCharacter(s%10, loc, color, size, 2);
+					loc = DrawCharacter(s%10, loc, color, size, ALIGN_RIGHT);
 					s /= 10;
 				}
 			}
@@ -776,19 +773,19 @@ namespace ProjectTower.hud {
 		public static void DrawFraction(int s, int total, Vector2 loc, Color color, float size) {
 			size *= .8f;
 			if(total==0) {
-				loc = DrawCharacter(0, loc, color, size, 2);
+				loc = DrawCharacter(0, loc, color, size, ALIGN_RIGHT);
 			} else {
 				while(total>0) {
-					loc = DrawCharacter(total%10, loc, color, size, 2);
+					loc = DrawCharacter(total%10, loc, color, size, ALIGN_RIGHT);
 					total /= 10;
 				}
 			}
-			loc = DrawCharacter('/', loc, color, size, 2);
+			loc = DrawCharacter('/', loc, color, size, ALIGN_RIGHT);
 			if(s==0) {
-				loc = DrawCharacter(0, loc, color, size, 2);
+				loc = DrawCharacter(0, loc, color, size, ALIGN_RIGHT);
 			} else {
 				while(s>0) {
-					loc = DrawCharacter(s%10, loc, color, size, 2);
+					loc = DrawCharacter(s%10, loc, color, size, ALIGN_RIGHT);
 					s /= 10;
 				}
 			}
@@ -804,24 +801,24 @@ namespace ProjectTower.hud {
 			int ss = (int)s;
 			int sss = (int)(s*10);
 			size *= .8f;
-			loc = DrawCharacter(tt%10, loc, color, size, 2);
-			loc = DrawCharacter('.', loc, color, size, 2);
+			loc = DrawCharacter(tt%10, loc, color, size, ALIGN_RIGHT);
+			loc = DrawCharacter('.', loc, color, size, ALIGN_RIGHT);
 			if(t==0) {
-				loc = DrawCharacter(0, loc, color, size, 2);
+				loc = DrawCharacter(0, loc, color, size, ALIGN_RIGHT);
 			} else {
 				while(t>0) {
-					loc = DrawCharacter(t%10, loc, color, size, 2);
+					loc = DrawCharacter(t%10, loc, color, size, ALIGN_RIGHT);
 					t /= 10;
 				}
 			}
-			loc = DrawCharacter('/', loc, color, size, 2);
-			loc = DrawCharacter(sss%10, loc, color, size, 2);
-			loc = DrawCharacter('.', loc, color, size, 2);
+			loc = DrawCharacter('/', loc, color, size, ALIGN_RIGHT);
+			loc = DrawCharacter(sss%10, loc, color, size, ALIGN_RIGHT);
+			loc = DrawCharacter('.', loc, color, size, ALIGN_RIGHT);
 			if(ss==0) {
-				loc = DrawCharacter(0, loc, color, size, 2);
+				loc = DrawCharacter(0, loc, color, size, ALIGN_RIGHT);
 			} else {
 				while(ss>0) {
-					loc = DrawCharacter(ss%10, loc, color, size, 2);
+					loc = DrawCharacter(ss%10, loc, color, size, ALIGN_RIGHT);
 					ss /= 10;
 				}
 			}
@@ -835,17 +832,17 @@ namespace ProjectTower.hud {
 		}
 		
 		/// <summary>
-		/// Returns the left edge of the drawn character. With align 2, callers chain calls to lay
+		/// Returns the left edge of the drawn character. With ALIGN_RIGHT, callers chain calls to lay
 		/// text out leftwards. The column uses c%8, which equals (c-32)%8 because 32 is a multiple
 		/// of 8.
 		/// </summary>
 		public static Vector2 DrawCharacter(char c, Vector2 loc, Color color, float size, int align) {
 			Vector2 pass = loc;
 			Rectangle r;
-			if(align==2) {
+			if(align==ALIGN_RIGHT) {
 				pass.X -= GetLength(c)*size;
 			}
-			if(align==1) {
+			if(align==ALIGN_CENTER) {
 				pass.X -= GetLength(c)*size*.5f;
 			}
 			r = new Rectangle((c%8)*64,((c-32)/8)*64,64,64);
@@ -860,8 +857,7 @@ namespace ProjectTower.hud {
 		/// </summary>
 		public static void DrawScore(int s, Vector2 loc, Color color, float size, int align, float maxLen) {
 			int s2;
-			int len = 0;
-			int c, i;
+			int i;
 			char cc;
 			size *= .8f;
 			s2 = s;
@@ -869,8 +865,8 @@ namespace ProjectTower.hud {
 			if(tlen<=0) return;
 			float modifier = maxLen/tlen;
 			if(modifier>1) modifier = 1;
-			if(align!=2) {
-				loc.X += tlen*((align==0) ? 1f : .5f)*modifier;
+			if(align!=ALIGN_RIGHT) {
+				loc.X += tlen*((align==ALIGN_LEFT) ? 1f : .5f)*modifier;
 			}
 			if(s==0) {
 				i = s%10;
@@ -915,8 +911,7 @@ namespace ProjectTower.hud {
 		public static void DrawDamage(int s, Vector2 loc, Color color, Vector2 size, int plus) {
 			size *= .8f;
 			int s2;
-			int len = 0;
-			int c, i, cp;
+			int i, cp;
 			char cc;
 			for(s2=s;s2>0;s2/=10) {
 				i = s2%10;
