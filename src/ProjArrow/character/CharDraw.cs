@@ -1,3 +1,10 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using xCharEdit.Character;
+using ProjArrow.character.def;
+using ProjArrow.monsters;
+using ProjectTower.texturesheet;
+
 namespace ProjArrow.character
 {
     /// <summary>
@@ -14,24 +21,24 @@ namespace ProjArrow.character
         private float hpDraw;
 
         public int bones;
-        public Microsoft.Xna.Framework.Vector2 motionBlur;
+        public Vector2 motionBlur;
 
-        private Microsoft.Xna.Framework.Vector2 pDrawLoc;
+        private Vector2 pDrawLoc;
 
         public CharDraw(Character c)
         {
             this.c = c;
         }
 
-        public void Draw(Microsoft.Xna.Framework.Vector2 loc, float scale)
+        public void Draw(Vector2 loc, float scale)
         {
             // The shadow for a dead character is drawn before the parts, so it sits under them.
             if (c.state == (int)CHAR_STATE.DEAD)
             {
-                ProjectTower.texturesheet.Textures.tex[1].Draw(loc, 0, new Microsoft.Xna.Framework.Vector2(1.2f, 0.4f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR], 0.0f, 0.0f, 0.0f, 0.0f, 0.5f);
+                Textures.tex[1].Draw(loc, 0, new Vector2(1.2f, 0.4f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR], 0.0f, 0.0f, 0.0f, 0.0f, 0.5f);
             }
 
-            xCharEdit.Character.CharDef charDef = ProjArrow.character.def.CharDefMgr.charDefList[ProjArrow.monsters.MonsterCatalog.monster[c.monsterIdx].defIdx];
+            CharDef charDef = CharDefMgr.charDefList[MonsterCatalog.monster[c.monsterIdx].defIdx];
 
             int frameIdx = 0;
             if (charDef.GetAnimation(c.anim.anim).GetKeyFrame(c.anim.key).lerp)
@@ -54,21 +61,19 @@ namespace ProjArrow.character
         /// <summary>
         /// nextIdx -1 means no blending.
         /// </summary>
-        public void Draw(xCharEdit.Character.CharDef cDef, Microsoft.Xna.Framework.Vector2 loc, int face, float scale, int frameIdx, int nextIdx)
+        public void Draw(CharDef cDef, Vector2 loc, int face, float scale, int frameIdx, int nextIdx)
         {
-            Microsoft.Xna.Framework.Rectangle dRect;
-            dRect = new Microsoft.Xna.Framework.Rectangle();
-            Microsoft.Xna.Framework.Vector2 origin;
-            origin = new Microsoft.Xna.Framework.Vector2();
+            Rectangle dRect = new Rectangle();
+            Vector2 origin = new Vector2();
             // A null def draws nothing and leaves any grab unchanged.
             if (cDef == null) return;
 
-            xCharEdit.Character.Frame frame = cDef.GetFrame(frameIdx);
+            Frame frame = cDef.GetFrame(frameIdx);
 
             bool grabbed = false;
             for (int p = 0; p < frame.GetPartArray().Length; p++)
             {
-                xCharEdit.Character.Part part = frame.GetPart(p);
+                Part part = frame.GetPart(p);
                 // A negative idx is an empty slot. 0 to 127 is a sprite, 1000 and up is a trigger,
                 // and anything else is skipped.
                 if (part.idx > -1)
@@ -81,8 +86,8 @@ namespace ProjArrow.character
                     if (float.IsNaN(part.location.Y))
                         part.location.Y = 0.0f;
 
-                    Microsoft.Xna.Framework.Vector2 partLoc = part.location * scale + loc;
-                    Microsoft.Xna.Framework.Vector2 partScale = part.scaling * scale;
+                    Vector2 partLoc = part.location * scale + loc;
+                    Vector2 partScale = part.scaling * scale;
                     bool flipMatchesFace = false;
                     if ((face == (int)PART_FACE.RIGHT && part.flip == (int)PART_FLIP.POSITIVE) || (face == (int)PART_FACE.LEFT && part.flip == (int)PART_FLIP.NEGATIVE))
                         flipMatchesFace = true;
@@ -96,17 +101,17 @@ namespace ProjArrow.character
 
                     if (nextIdx > -1)
                     {
-                        xCharEdit.Character.Frame nextFrame = cDef.GetFrame(nextIdx);
+                        Frame nextFrame = cDef.GetFrame(nextIdx);
                         // Parts that fail CanLerp keep the current frame's pose.
-                        if (xCharEdit.Character.Frame.CanLerp(frame, nextFrame, p))
+                        if (Frame.CanLerp(frame, nextFrame, p))
                         {
-                            xCharEdit.Character.Part nextPart = nextFrame.GetPart(p);
-                            xCharEdit.Character.Animation anim = cDef.GetAnimation(c.anim.anim);
-                            xCharEdit.Character.KeyFrame key = anim.GetKeyFrame(c.anim.key);
+                            Part nextPart = nextFrame.GetPart(p);
+                            Animation anim = cDef.GetAnimation(c.anim.anim);
+                            KeyFrame key = anim.GetKeyFrame(c.anim.key);
                             // Progress through the key. For example, 0.05 of 0.2 gives 0.25.
                             float lerp = c.anim.frame / key.duration;
-                            Microsoft.Xna.Framework.Vector2 loc1 = part.location;
-                            Microsoft.Xna.Framework.Vector2 loc2 = nextPart.location;
+                            Vector2 loc1 = part.location;
+                            Vector2 loc2 = nextPart.location;
                             float rot1 = part.rotation;
                             float rot2 = nextPart.rotation;
                             if (face == (int)PART_FACE.LEFT)
@@ -118,20 +123,20 @@ namespace ProjArrow.character
                                 loc1.X -= part.location.X * 2.0f;
                                 loc2.X -= nextPart.location.X * 2.0f;
                             }
-                            partLoc = xCharEdit.Character.Frame.LerpLoc(loc1, loc2, lerp) * scale + loc;
-                            rot = xCharEdit.Character.Frame.LerpRotation(rot1, rot2, lerp);
-                            partScale = xCharEdit.Character.Frame.LerpScale(part.scaling, nextPart.scaling, lerp) * scale;
+                            partLoc = Frame.LerpLoc(loc1, loc2, lerp) * scale + loc;
+                            rot = Frame.LerpRotation(rot1, rot2, lerp);
+                            partScale = Frame.LerpScale(part.scaling, nextPart.scaling, lerp) * scale;
                         }
                     }
 
-                    Microsoft.Xna.Framework.Color col = new Microsoft.Xna.Framework.Color(new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f));
+                    Color col = Color.White;
 
                     if (part.idx < 128)
                     {
                         int frameNum = part.idx;
                         // For def 6, part 0 takes its cell from c.keyIdx. Other keyIdx values keep
                         // part.idx.
-                        if(ProjArrow.monsters.MonsterCatalog.monster[c.monsterIdx].defIdx == 6 && part.idx == 0)
+                        if(MonsterCatalog.monster[c.monsterIdx].defIdx == 6 && part.idx == 0)
                         {
                             switch (c.keyIdx)
                             {
@@ -140,9 +145,9 @@ namespace ProjArrow.character
                                 case 3: frameNum = 2; break;
                             }
                         }
-                        Microsoft.Xna.Framework.Graphics.Texture2D tex = ProjectTower.texturesheet.Textures.tex[ProjArrow.monsters.MonsterCatalog.monster[c.monsterIdx].texIdx].texture;
-                        dRect = ProjectTower.texturesheet.Textures.tex[ProjArrow.monsters.MonsterCatalog.monster[c.monsterIdx].texIdx].GetSpriteRect(frameNum);
-                        origin = ProjectTower.texturesheet.Textures.tex[ProjArrow.monsters.MonsterCatalog.monster[c.monsterIdx].texIdx].GetSpriteOrigin(frameNum);
+                        Texture2D tex = Textures.tex[MonsterCatalog.monster[c.monsterIdx].texIdx].texture;
+                        dRect = Textures.tex[MonsterCatalog.monster[c.monsterIdx].texIdx].GetSpriteRect(frameNum);
+                        origin = Textures.tex[MonsterCatalog.monster[c.monsterIdx].texIdx].GetSpriteOrigin(frameNum);
                         // Converts the sheet-space origin to be relative to dRect.
                         origin.X -= dRect.X;
                         origin.Y -= dRect.Y;
@@ -153,16 +158,15 @@ namespace ProjArrow.character
 
                         bool isCloak = false;
                         // Def 6 part 1 is never drawn in this pass.
-                        if (ProjArrow.monsters.MonsterCatalog.monster[c.monsterIdx].defIdx == 6 && part.idx == 1)
+                        if (MonsterCatalog.monster[c.monsterIdx].defIdx == 6 && part.idx == 1)
                             isCloak = true;
 
                         if (!isCloak)
-                            SpriteTools.sprite.Draw(tex, partLoc, dRect, col, rot, origin, partScale, flipMatchesFace ? Microsoft.Xna.Framework.Graphics.SpriteEffects.None : Microsoft.Xna.Framework.Graphics.SpriteEffects.FlipHorizontally, 1.0f);
+                            SpriteTools.sprite.Draw(tex, partLoc, dRect, col, rot, origin, partScale, flipMatchesFace ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 1.0f);
                     }
                     else if (part.idx >= 1000)
                     {
-                        bool g = this.DrawTrig(c, part, partLoc);
-                        grabbed = (grabbed ? true : g);
+                        grabbed |= DrawTrig(c, part, partLoc);
                     }
                 }
             }
@@ -170,7 +174,7 @@ namespace ProjArrow.character
             if (c.update.grabbing > -1 && !grabbed) c.update.grabbing = -1;
         }
 
-        private bool DrawTrig(Character c, xCharEdit.Character.Part part, Microsoft.Xna.Framework.Vector2 location)
+        private bool DrawTrig(Character c, Part part, Vector2 location)
         {
             bool grabbing = false;
             switch (part.idx - 1000)
@@ -182,7 +186,7 @@ namespace ProjArrow.character
                     SpriteTools.BeginAlpha();
                     // The rope top rises 1600 world units for each 1.0 of hangFrame above 1.
                     float limit = c.loc.Y - (c.update.hangFrame - 1.0f) * 1600.0f;
-                    limit = ScrollManager.GetScreenLoc(new Microsoft.Xna.Framework.Vector2(0.0f, limit), 0).Y;
+                    limit = ScrollManager.GetScreenLoc(new Vector2(0.0f, limit), 0).Y;
                     // Clamped so segments stop shortly above the screen top.
                     if (limit < -300.0f)
                         limit = -300.0f;
@@ -194,7 +198,7 @@ namespace ProjArrow.character
                         if (c.update.hangFrame < 1.5f)
                             frame = (int)PROJ_TEX.HANG2 + Rand.GetRandomInt(0, 2);
 
-                        SpriteTools.sprite.Draw(ProjectTower.texturesheet.Textures.tex[1].texture, location, ProjectTower.texturesheet.Textures.tex[1].cell[frame].srcRect, new Microsoft.Xna.Framework.Color(1.0f, 1.0f, 1.0f, 1.0f), -Microsoft.Xna.Framework.MathHelper.PiOver2, ProjectTower.texturesheet.Textures.tex[1].cell[frame].origin - new Microsoft.Xna.Framework.Vector2(ProjectTower.texturesheet.Textures.tex[1].cell[frame].srcRect.X, ProjectTower.texturesheet.Textures.tex[1].cell[frame].srcRect.Y), new Microsoft.Xna.Framework.Vector2(1.0f, 1.0f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * 0.5f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1.0f);
+                        SpriteTools.sprite.Draw(Textures.tex[1].texture, location, Textures.tex[1].cell[frame].srcRect, Color.White, -MathHelper.PiOver2, Textures.tex[1].cell[frame].origin - new Vector2(Textures.tex[1].cell[frame].srcRect.X, Textures.tex[1].cell[frame].srcRect.Y), new Vector2(1.0f, 1.0f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * 0.5f, SpriteEffects.None, 1.0f);
                         float offset = 100.0f;
                         // The step matches each cell's length: 100 by default, 109 and 110 for
                         // HANG2 and HANG3.
@@ -207,7 +211,7 @@ namespace ProjArrow.character
                     }
 
                     // The end cap sits at the limit, rotated opposite to the segments.
-                    SpriteTools.sprite.Draw(ProjectTower.texturesheet.Textures.tex[1].texture, new Microsoft.Xna.Framework.Vector2(location.X, limit), ProjectTower.texturesheet.Textures.tex[1].cell[(int)PROJ_TEX.HANG_END].srcRect, new Microsoft.Xna.Framework.Color(1.0f, 1.0f, 1.0f, 1.0f), Microsoft.Xna.Framework.MathHelper.PiOver2, ProjectTower.texturesheet.Textures.tex[1].cell[(int)PROJ_TEX.HANG_END].origin - new Microsoft.Xna.Framework.Vector2(ProjectTower.texturesheet.Textures.tex[1].cell[(int)PROJ_TEX.HANG_END].srcRect.X, ProjectTower.texturesheet.Textures.tex[1].cell[(int)PROJ_TEX.HANG_END].srcRect.Y), new Microsoft.Xna.Framework.Vector2(1.0f, 1.0f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * 0.5f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 1.0f);
+                    SpriteTools.sprite.Draw(Textures.tex[1].texture, new Vector2(location.X, limit), Textures.tex[1].cell[(int)PROJ_TEX.HANG_END].srcRect, Color.White, MathHelper.PiOver2, Textures.tex[1].cell[(int)PROJ_TEX.HANG_END].origin - new Vector2(Textures.tex[1].cell[(int)PROJ_TEX.HANG_END].srcRect.X, Textures.tex[1].cell[(int)PROJ_TEX.HANG_END].srcRect.Y), new Vector2(1.0f, 1.0f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * 0.5f, SpriteEffects.None, 1.0f);
                     SpriteTools.End();
                     SpriteTools.BeginPMAlpha();
                     break;
@@ -226,20 +230,19 @@ namespace ProjArrow.character
                             case (int)PART_TRIG.ARM_POS_GRABBED: gb.anim.SetAnimation("jsucker"); break;
                         }
                         grabbing = true;
-                        xCharEdit.Character.Animation anim;
-                        anim = ProjArrow.character.def.CharDefMgr.charDefList[ProjArrow.monsters.MonsterCatalog.monster[gb.monsterIdx].defIdx].GetAnimation(gb.anim.anim);
-                        xCharEdit.Character.KeyFrame key = anim.GetKeyFrame(gb.anim.key);
+                        Animation anim = CharDefMgr.charDefList[MonsterCatalog.monster[gb.monsterIdx].defIdx].GetAnimation(gb.anim.anim);
+                        KeyFrame key = anim.GetKeyFrame(gb.anim.key);
                         // Trigs are refreshed first so grabbedOrig matches the held character's
                         // current frame.
-                        gb.trigs.UpdateTrigs(gb.loc, ProjArrow.monsters.MonsterCatalog.monster[gb.monsterIdx].scale, gb.face, key.frameRef, gb, gb.ID, false, true);
+                        gb.trigs.UpdateTrigs(gb.loc, MonsterCatalog.monster[gb.monsterIdx].scale, gb.face, key.frameRef, gb, gb.ID, false, true);
 
                         // Shifts the target so the held character's grab point lands on this arm
                         // part.
-                        location += Microsoft.Xna.Framework.Vector2.Zero - ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * gb.trigs.grabbedOrig;
+                        location -= ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * gb.trigs.grabbedOrig;
                         // Drawing moves the held character's world location.
                         gb.loc = ScrollManager.GetRealLoc(location, 0.0f);
                         // Nested draw. The held character's own trigger parts run as well.
-                        gb.draw.Draw(location, ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * ProjArrow.monsters.MonsterCatalog.monster[gb.monsterIdx].scale);
+                        gb.draw.Draw(location, ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * MonsterCatalog.monster[gb.monsterIdx].scale);
                     }
                     break;
             }
