@@ -26,9 +26,8 @@ namespace ProjArrow
     {
       if (quake > 0)
       {
-      // Offset scales with strength: quake 0.5 gives up to 25 per axis.
-      Vector2 r = Rand.GetRandomVec2(-1, 1, -1, 1) * quake * 50;
-        return r;
+        // Offset scales with strength: quake 0.5 gives up to 25 per axis.
+        return Rand.GetRandomVec2(-1, 1, -1, 1) * quake * 50;
       }
       return default(Vector2);
     }

@@ -14,7 +14,7 @@ namespace ProjArrow
 		/// </summary>
 		public static float GetAngle(Vector2 v1, Vector2 v2)
 		{
-			float halfCircle = (float)Math.PI;
+			float halfCircle = MathHelper.Pi;
 
 			Vector2 axis = new Vector2(v2.X - v1.X, v2.Y - v1.Y);
 

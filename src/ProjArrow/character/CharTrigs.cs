@@ -37,10 +37,10 @@ namespace ProjArrow.character
             // The frame comes from the character definition reached through the monster catalog
             // entry for c.monsterIdx.
             CharDef charDef = CharDefMgr.charDefList[MonsterCatalog.monster[c.monsterIdx].defIdx];
-            xCharEdit.Character.Frame frame = charDef.GetFrame(frameIdx);
+            Frame frame = charDef.GetFrame(frameIdx);
             for (int i = 0; i < frame.parts; i++)
             {
-                xCharEdit.Character.Part part = frame.GetPart(i);
+                Part part = frame.GetPart(i);
                 bool doIt = true; // throttle autorepeatingness
                 if (continuous)
                 {
@@ -86,10 +86,9 @@ namespace ProjArrow.character
                     }
                     int partIdx = part.idx - 1000; // zero based trigger index
 
-                    Vector2 prtTraj = new Vector2();
                     // Trajectory from the facing and the already mirrored rotation, lengthened by
                     // the X scaling.
-                    prtTraj = Game1.pMan.GetTrajFromFaceRot(face, prtRotation) * prtScaling.X;
+                    Vector2 prtTraj = Game1.pMan.GetTrajFromFaceRot(face, prtRotation) * prtScaling.X;
                     if (findGrabbedOrig)
                     {
                         if (partIdx == 7)

@@ -60,8 +60,7 @@ namespace ProjArrow.draw
             burstEffect.Parameters["val"].SetValue(burstVal * 0.5f);
             
             SpriteTools.BeginAlpha(burstEffect);
-            // Always stretched over a fixed 1280x720 area.
-            SpriteTools.sprite.Draw(burstTarg, new Rectangle(0, 0, 1280, 720), Color.White);
+            SpriteTools.sprite.Draw(burstTarg, new Rectangle(0, 0, (int)ScrollManager.screenSize.X, (int)ScrollManager.screenSize.Y), Color.White);
             SpriteTools.End();
         }
     }

@@ -26,7 +26,7 @@ namespace ProjArrow.map
         {
           // Flag 4 cells shimmer: the phase runs twice per 2π of MapMgr.delta plus loc.Y, so
           // segments at different heights pulse out of step.
-          float f = (MapMgr.delta + loc.Y) / 6.2831855f;
+          float f = (MapMgr.delta + loc.Y) / MathHelper.TwoPi;
           f *= 2;
           // Keeps only the fraction, so f is 0 to 1; for a negative sum it goes 0 to -1 and the
           // triangle below yields a negative factor.

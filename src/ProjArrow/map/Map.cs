@@ -353,10 +353,9 @@ namespace ProjArrow.map
                         switch (sx.flags)
                         {
                             case 1:
-                                int attachIdx = sx.attach;
                                 ProjectTower.texturesheet.Textures.tex[3].Draw(
                                     ScrollManager.GetScreenLoc(new Vector2(r * CELL_WIDTH, c * CELL_HEIGHT) + offset),
-                                    attachIdx,
+                                    sx.attach,
                                     new Vector2(1, 1) * ScrollManager.cannedDepth[0],
                                     0, 1, 1, 1, alpha
                                     );

@@ -15,7 +15,7 @@ namespace ProjectTower.director
     {
       // Reads the aim offset from slot 0 only; the result is overwritten below by the group
       // midpoint, so only the eased locAddVec persists.
-      Character playerCharacter = ProjArrow.character.CharMgr.character[0];
+      Character playerCharacter = CharMgr.character[0];
 
       Vector2 playerCharacterLocAdd = new Vector2((playerCharacter.face == 1 ? 1 : -1) * 200, -100);
 
@@ -24,7 +24,7 @@ namespace ProjectTower.director
       locAddVec = locAddVec + (playerCharacterLocAdd - locAddVec) * Game1.frameTime;
       Vector2 playerCharacterLoc = playerCharacter.loc + locAddVec;
 
-      // The bounds start at the current scroll, so with no living team-0 character the target
+      // The bounds start at the current scroll, so with no living friendly character the target
       // stays where the camera is.
       Vector2 minLoc = ScrollManager.scroll;
       Vector2 maxLoc = ScrollManager.scroll;
@@ -32,7 +32,7 @@ namespace ProjectTower.director
       for (int a = 0; a < CharMgr.character.Length; a++)
       {
         if (CharMgr.character[a].exists &&
-            CharMgr.character[a].team == 0 &&
+            CharMgr.character[a].team == Characters.FRIENDLY_TEAM &&
             CharMgr.character[a].hp > 0)
         {
           Character p = CharMgr.character[a];
@@ -42,16 +42,14 @@ namespace ProjectTower.director
           if (first || p.loc.Y < minLoc.Y) minLoc.Y = p.loc.Y;
           if (first || p.loc.X > maxLoc.X) maxLoc.X = p.loc.X;
           if (first || p.loc.Y > maxLoc.Y) maxLoc.Y = p.loc.Y;
-          if (first) first = false;
+          first = false;
         }
       }
 
       // Camera aims 100 above the midpoint of the players' bounding box.
-      Vector2 playerCharacterLocPlayer = minLoc + maxLoc;
-      playerCharacterLocPlayer /= 2;
-      playerCharacterLocPlayer.Y -= 100;
-
-      playerCharacterLoc = playerCharacterLocPlayer;
+      playerCharacterLoc = minLoc + maxLoc;
+      playerCharacterLoc /= 2;
+      playerCharacterLoc.Y -= 100;
 
       // Zoom runs negative; wider spread makes it more negative, clamped at -15. Example: xdif 900
       // gives (900-500)/100 = 4, so zoom -14.
@@ -81,21 +79,20 @@ namespace ProjectTower.director
       ScrollManager.zoom = ScrollManager.zoom + (zoom - ScrollManager.zoom) * Game1.frameTime;
       ScrollManager.UpdateCannedValues();
 
-      // Level corners in screen space; map size is xUnits*10 tiles of 200 by yUnits*10 of 150.
+      // Level corners in screen space.
       Vector2 ul = ScrollManager.GetScreenLoc(new Vector2(0, 0));
-      Vector2 lr = ScrollManager.GetScreenLoc(new Vector2(MapMgr.Map().xUnits * 10 * 200f, MapMgr.Map().yUnits * 10 * 150f));
+      Vector2 lr = ScrollManager.GetScreenLoc(new Vector2(MapMgr.Map().xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH, MapMgr.Map().yUnits * Map.CELLS_PER_UNIT * Map.CELL_HEIGHT));
 
       // Clears NaN before the bounds checks so the clamp arithmetic stays finite.
       if (Single.IsNaN(ScrollManager.scroll.X)) ScrollManager.scroll.X = 0;
       if (Single.IsNaN(ScrollManager.scroll.Y)) ScrollManager.scroll.Y = 0;
 
-      // Screen offsets are divided by depth to convert back to scroll units; assumes a 1280x720
-      // view.
+      // Screen offsets are divided by depth to convert back to scroll units.
       if (ul.X > 0) ScrollManager.scroll.X += ul.X / ScrollManager.cannedDepth[0]; //keep in bounds
-      if (lr.X < 1280) ScrollManager.scroll.X -= (1280 - lr.X) / ScrollManager.cannedDepth[0]; //keep in bounds
+      if (lr.X < ScrollManager.screenSize.X) ScrollManager.scroll.X -= (ScrollManager.screenSize.X - lr.X) / ScrollManager.cannedDepth[0]; //keep in bounds
 
       if (ul.Y > 0) ScrollManager.scroll.Y += ul.Y / ScrollManager.cannedDepth[0]; //keep in bounds
-      if (lr.Y < 720) ScrollManager.scroll.Y -= (720 - lr.Y) / ScrollManager.cannedDepth[0]; //keep in bounds
+      if (lr.Y < ScrollManager.screenSize.Y) ScrollManager.scroll.Y -= (ScrollManager.screenSize.Y - lr.Y) / ScrollManager.cannedDepth[0]; //keep in bounds
 
 
       // During a transition the scroll is blended from the original camera by the transition's

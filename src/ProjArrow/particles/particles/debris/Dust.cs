@@ -51,7 +51,6 @@ namespace ProjArrow.particles.particles.debris
             float alpha = p.frame * 0.75f;
             if (alpha > 1)
                 alpha = 1;
-            Vector2 sLoc=ScrollManager.GetScreenLoc(p.loc,0);
             
             // The particle grows by 0.1 over a full second of age. For example, at frame 0.5 the
             // scale is size + 0.05.
