@@ -1,3 +1,5 @@
+using Microsoft.Xna.Framework;
+
 namespace ProjArrow.particles.particles.debris
 {
     /// <summary>
@@ -5,7 +7,7 @@ namespace ProjArrow.particles.particles.debris
     /// </summary>
     class BoneDust : BaseParticle
     {
-        public override void Init(Particle p, Microsoft.Xna.Framework.Vector2 loc, Microsoft.Xna.Framework.Vector2 traj, float size, float rotation, int flags, int owner)
+        public override void Init(Particle p, Vector2 loc, Vector2 traj, float size, float rotation, int flags, int owner)
         {
             p.loc = loc;
             p.traj = traj;
@@ -35,7 +37,7 @@ namespace ProjArrow.particles.particles.debris
         {
             // Size grows by up to 0.1 as frame falls. Alpha is frame*0.65, so frame 1.0 draws at
             // 0.65.
-            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), p.flags, new Microsoft.Xna.Framework.Vector2(1.0f, 1.0f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR]*(p.size+(1-p.frame)*0.1f), p.rotation, 0.6f, 0.55f, 0.4f, p.frame*0.65f);
+            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), p.flags, new Vector2(1.0f, 1.0f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR]*(p.size+(1-p.frame)*0.1f), p.rotation, 0.6f, 0.55f, 0.4f, p.frame*0.65f);
             base.Draw(p, brite);
         }
     }

@@ -1,3 +1,5 @@
+using Microsoft.Xna.Framework;
+
 namespace ProjArrow.particles.particles.debris
 {
     /// <summary>
@@ -5,7 +7,7 @@ namespace ProjArrow.particles.particles.debris
     /// </summary>
     class DustFarm : BaseParticle
     {
-        public override void Init(Particle p, Microsoft.Xna.Framework.Vector2 loc, Microsoft.Xna.Framework.Vector2 traj, float size, float rotation, int flags, int owner)
+        public override void Init(Particle p, Vector2 loc, Vector2 traj, float size, float rotation, int flags, int owner)
         {
             p.loc = loc;
             p.traj = traj;
@@ -41,7 +43,7 @@ namespace ProjArrow.particles.particles.debris
         public override void Draw(Particle p, float brite)
         {
             // Drawn at fixed size 0.1 and alpha 0.1, so the dirt trail carries the look.
-            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), p.flags, new Microsoft.Xna.Framework.Vector2(1.0f, 1.0f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR]*0.1f, p.rotation, 0.5f, 0.5f, 0.5f, 0.1f);
+            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), p.flags, new Vector2(1.0f, 1.0f)*ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR]*0.1f, p.rotation, 0.5f, 0.5f, 0.5f, 0.1f);
             base.Draw(p, brite);
         }
     }

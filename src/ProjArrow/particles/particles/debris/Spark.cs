@@ -1,3 +1,5 @@
+using Microsoft.Xna.Framework;
+
 namespace ProjArrow.particles.particles.debris
 {
     /// <summary>
@@ -5,7 +7,7 @@ namespace ProjArrow.particles.particles.debris
     /// </summary>
     class Spark : BaseParticle
     {
-        public override void Init(Particle p, Microsoft.Xna.Framework.Vector2 loc, Microsoft.Xna.Framework.Vector2 traj, float size, float rotation, int flags, int owner)
+        public override void Init(Particle p, Vector2 loc, Vector2 traj, float size, float rotation, int flags, int owner)
         {
             p.loc = loc;
             p.traj = traj;
@@ -22,7 +24,7 @@ namespace ProjArrow.particles.particles.debris
         public override void Update(Particle p)
         {
             // The old location lets each axis be reverted on its own after a hit.
-            Microsoft.Xna.Framework.Vector2 oldLoc = p.loc;
+            Vector2 oldLoc = p.loc;
             // X moves and is tested before Y, so a wall hit reverses only horizontal speed.
             p.loc.X += p.traj.X * Game1.frameTime;
 
@@ -51,16 +53,16 @@ namespace ProjArrow.particles.particles.debris
         public override void Draw(Particle p, float brite)
         {
             // Rotation follows the velocity, so the streak points where it travels.
-            p.rotation = Trig.GetAngle(new Microsoft.Xna.Framework.Vector2(), p.traj);
+            p.rotation = Trig.GetAngle(new Vector2(), p.traj);
             // Length follows speed. For example, 1000 per second gives 0.5.
-            float dist = Trig.GetDist(new Microsoft.Xna.Framework.Vector2(), p.traj) * 0.0005f;
+            float dist = Trig.GetDist(new Vector2(), p.traj) * 0.0005f;
             // Below frame 0.5 the toss argument rises from 0 to 1 at frame 0, so the spark
             // flickers more as it dies.
             if (p.frame < 0.5f && Rand.CoinToss((0.5f - p.frame) * 2.0f)) return;
             // A wide tinted pass, then a thin white core. Alpha frame*6 stays above 1 until frame
             // drops under about 0.17.
-            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), p.flags, new Microsoft.Xna.Framework.Vector2(dist, 0.2f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR], p.rotation, 0.1f, 0.1f, 1.0f, p.frame*6.0f);
-            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), p.flags, new Microsoft.Xna.Framework.Vector2(dist, 0.02f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR], p.rotation, 1.0f, 1.0f, 1.0f, p.frame*6.0f);
+            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), p.flags, new Vector2(dist, 0.2f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR], p.rotation, 0.1f, 0.1f, 1.0f, p.frame*6.0f);
+            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), p.flags, new Vector2(dist, 0.02f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR], p.rotation, 1.0f, 1.0f, 1.0f, p.frame*6.0f);
             base.Draw(p, brite);
         }
     }

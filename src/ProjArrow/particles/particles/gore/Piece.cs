@@ -1,3 +1,4 @@
+using Microsoft.Xna.Framework;
 using ProjArrow;
 using ProjArrow.map;
 using ProjArrow.monsters;
@@ -7,8 +8,8 @@ namespace ProjArrow.particles.particles.gore
     public class Piece : BaseParticle
     {
         public override void Init(Particle p, 
-                                Microsoft.Xna.Framework.Vector2 loc, 
-                                Microsoft.Xna.Framework.Vector2 traj, 
+                                Vector2 loc, 
+                                Vector2 traj, 
                                 float size, 
                                 float rotation, 
                                 int flags, 
@@ -20,7 +21,7 @@ namespace ProjArrow.particles.particles.gore
                 p.size = size;
                 // The sprite faces along its trajectory, so the rotation argument is not used
                 // here.
-                p.rotation = Trig.GetAngle(new Microsoft.Xna.Framework.Vector2(), traj);
+                p.rotation = Trig.GetAngle(new Vector2(), traj);
                 // The flags, the type of the monster that shattered, pick the sprite frame range.
                 // Other flag values leave p.flags as it was.
                 switch(flags)
@@ -41,7 +42,7 @@ namespace ProjArrow.particles.particles.gore
 
         public override void Update(Particle p)
         {
-            Microsoft.Xna.Framework.Vector2 ov = p.loc;
+            Vector2 ov = p.loc;
 
             // Gravity adds 3200 units per second squared.
             p.traj.Y += Game1.frameTime * 3200;
@@ -50,14 +51,14 @@ namespace ProjArrow.particles.particles.gore
             // The axes are moved and tested separately, so a wall reverses only X and a floor only
             // Y. Each bounce keeps 80% of the speed.
             p.loc.X += p.traj.X * Game1.frameTime;
-            if (MapMgr.map[MapMgr.curMap].TestCol(new Microsoft.Xna.Framework.Vector3(p.loc.X, p.loc.Y, 0)))
+            if (MapMgr.map[MapMgr.curMap].TestCol(new Vector3(p.loc.X, p.loc.Y, 0)))
             {
                 p.loc.X = ov.X;
                 p.traj.X *= -0.8f;
             }
 
             p.loc.Y += p.traj.Y * Game1.frameTime;
-            if (MapMgr.map[MapMgr.curMap].TestCol(new Microsoft.Xna.Framework.Vector3(p.loc.X, p.loc.Y, 0)))
+            if (MapMgr.map[MapMgr.curMap].TestCol(new Vector3(p.loc.X, p.loc.Y, 0)))
             {
 
                 p.loc.Y = ov.Y;
@@ -79,7 +80,7 @@ namespace ProjArrow.particles.particles.gore
 
             ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0),
                                         p.flags, 
-                                        new Microsoft.Xna.Framework.Vector2(1,1) * ScrollManager.cannedDepth[0] * p.size,
+                                        new Vector2(1,1) * ScrollManager.cannedDepth[0] * p.size,
                                         p.rotation, 
                                         1.0f,
                                         1.0f,
