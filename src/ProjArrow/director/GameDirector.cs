@@ -345,7 +345,7 @@ namespace ProjArrow.director
                 {
                     GameStateMgr.playerState[i] = GameStateMgr.PLAYER_STATE_PLAYING;
                     CharMgr.character[i].Init(MonsterCatalog.ARROWHEAD, new Vector2(
-                        MapMgr.map[MapMgr.curMap].xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH * 0.5f+((float)i-1.5f)*100, 300),
+                        MapMgr.map[MapMgr.curMap].xUnits * Map.CELLS_PER_UNIT * Map.CELL_WIDTH * 0.5f+(i-1.5f)*100, 300),
                         Rand.GetRandomInt(0, 2), i, Characters.FRIENDLY_TEAM);
                     CharMgr.character[i].loc.Y = CharCols.GetGround(CharMgr.character[i].loc);
                     CharMgr.character[i].state = Characters.STATE_JUGGLING;

@@ -14,7 +14,7 @@ namespace ProjArrow.map
     public class Map
     { // class that defines a whole area map
         
-        // column types
+        // collision types
         public const int COL_NONE = 0;
         /// <summary>
         /// Collision type codes stored in colLayer.col. TestCol treats only COL_FULL as blocking.
