@@ -140,7 +140,7 @@ namespace ProjArrow.map
         /// <summary>
         /// Debug overlay. Each collision cell becomes a half transparent rectangle stretched from
         /// the 1x1 nullTex source: red for solid types, green for ledges and trapdoors. Sizes are
-        /// scaled by cannedDepth[0], the same factor the tile drawing uses.
+        /// scaled by the FAR canned depth, the same factor the tile drawing uses.
         /// </summary>
         public void DrawCol()
         {
@@ -159,7 +159,7 @@ namespace ProjArrow.map
                             new Color(1, 0, 0, .5f),
                             0,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                     }
                     else if (colLayer.col[i, j] == COL_RISE)
@@ -174,7 +174,7 @@ namespace ProjArrow.map
                             new Color(1, 0, 0, .5f),
                             -.47f,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                     }
                     else if (colLayer.col[i, j] == COL_FALL)
@@ -185,7 +185,7 @@ namespace ProjArrow.map
                             new Color(1, 0, 0, .5f),
                             .47f,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                     }
 
@@ -199,7 +199,7 @@ namespace ProjArrow.map
                             new Color(0, 1, 0, .5f),
                             0,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                     }
                     else if (colLayer.col[i, j] == COL_LEDGE_RISE)
@@ -210,7 +210,7 @@ namespace ProjArrow.map
                             new Color(0, 1, 0, .5f),
                             -.47f,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                     }
                     else if (colLayer.col[i, j] == COL_LEDGE_FALL)
@@ -221,7 +221,7 @@ namespace ProjArrow.map
                             new Color(0, 1, 0, .5f),
                             .47f,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                     }
 
@@ -235,7 +235,7 @@ namespace ProjArrow.map
                             new Color(0, 1, 0, .5f),
                             0,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                         // The rising diagonal starts from the bottom left corner.
                         SpriteTools.sprite.Draw(Game1.nullTex,
@@ -244,7 +244,7 @@ namespace ProjArrow.map
                             new Color(0, 1, 0, .5f),
                             -.47f,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
 
                     }
@@ -256,7 +256,7 @@ namespace ProjArrow.map
                             new Color(0, 1, 0, .5f),
                             0,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                         // Second strip of the falling trapdoor: a diagonal from the top left,
                         // rotated the other way.
@@ -266,7 +266,7 @@ namespace ProjArrow.map
                             new Color(0, 1, 0, .5f),
                             .47f,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT * .1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                     }
                     else
@@ -277,7 +277,7 @@ namespace ProjArrow.map
                             new Color(1, 0, 0, .5f),
                             0,
                             new Vector2(0, 0),
-                            new Vector2(CELL_WIDTH, CELL_HEIGHT) * ScrollManager.cannedDepth[0],
+                            new Vector2(CELL_WIDTH, CELL_HEIGHT) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             SpriteEffects.None, 1);
                     }
                 }
@@ -325,7 +325,7 @@ namespace ProjArrow.map
                         ProjectTower.texturesheet.Textures.tex[3].Draw(
                             ScrollManager.GetScreenLoc(new Vector2(r * CELL_WIDTH, c * CELL_HEIGHT) + offset),
                             colLayer.tile[r, c].idx,
-                            new Vector2(1, 1) * ScrollManager.cannedDepth[0],
+                            new Vector2(1, 1) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                             0, 1, 1, 1, alpha
                             );
                     }
@@ -356,7 +356,7 @@ namespace ProjArrow.map
                                 ProjectTower.texturesheet.Textures.tex[3].Draw(
                                     ScrollManager.GetScreenLoc(new Vector2(r * CELL_WIDTH, c * CELL_HEIGHT) + offset),
                                     sx.attach,
-                                    new Vector2(1, 1) * ScrollManager.cannedDepth[0],
+                                    new Vector2(1, 1) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                                     0, 1, 1, 1, alpha
                                     );
                                 break;

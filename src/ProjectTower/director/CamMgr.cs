@@ -88,11 +88,11 @@ namespace ProjectTower.director
       if (Single.IsNaN(ScrollManager.scroll.Y)) ScrollManager.scroll.Y = 0;
 
       // Screen offsets are divided by depth to convert back to scroll units.
-      if (ul.X > 0) ScrollManager.scroll.X += ul.X / ScrollManager.cannedDepth[0]; //keep in bounds
-      if (lr.X < ScrollManager.screenSize.X) ScrollManager.scroll.X -= (ScrollManager.screenSize.X - lr.X) / ScrollManager.cannedDepth[0]; //keep in bounds
+      if (ul.X > 0) ScrollManager.scroll.X += ul.X / ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR]; //keep in bounds
+      if (lr.X < ScrollManager.screenSize.X) ScrollManager.scroll.X -= (ScrollManager.screenSize.X - lr.X) / ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR]; //keep in bounds
 
-      if (ul.Y > 0) ScrollManager.scroll.Y += ul.Y / ScrollManager.cannedDepth[0]; //keep in bounds
-      if (lr.Y < ScrollManager.screenSize.Y) ScrollManager.scroll.Y -= (ScrollManager.screenSize.Y - lr.Y) / ScrollManager.cannedDepth[0]; //keep in bounds
+      if (ul.Y > 0) ScrollManager.scroll.Y += ul.Y / ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR]; //keep in bounds
+      if (lr.Y < ScrollManager.screenSize.Y) ScrollManager.scroll.Y -= (ScrollManager.screenSize.Y - lr.Y) / ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR]; //keep in bounds
 
 
       // During a transition the scroll is blended from the original camera by the transition's

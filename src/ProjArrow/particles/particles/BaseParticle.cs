@@ -45,7 +45,7 @@ namespace ProjArrow.particles.particles
             // The cell's origin is stored in sheet coordinates, so the source rect's position is
             // subtracted to make it relative to the cell. The scale is multiplied by the layer-0
             // depth factor.
-            SpriteTools.sprite.Draw(ProjectTower.texturesheet.Textures.tex[1].GetTexture(), ScrollManager.GetScreenLoc(loc, 0), xsprite.srcRect, new Color(r, g, b, a), rotation, xsprite.origin - new Vector2(xsprite.srcRect.X, xsprite.srcRect.Y), scale * ScrollManager.cannedDepth[0], se, 1f);
+            SpriteTools.sprite.Draw(ProjectTower.texturesheet.Textures.tex[1].GetTexture(), ScrollManager.GetScreenLoc(loc, 0), xsprite.srcRect, new Color(r, g, b, a), rotation, xsprite.origin - new Vector2(xsprite.srcRect.X, xsprite.srcRect.Y), scale * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR], se, 1f);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace ProjArrow.particles.particles.debris
             
             // The particle grows by 0.1 over a full second of age. For example, at frame 0.5 the
             // scale is size + 0.05.
-            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc,0), p.flags, new Vector2(1, 1) * ScrollManager.cannedDepth[0] * (p.size+(1f-p.frame)*0.1f), p.rotation, 0.5f, 0.5f, 0.5f, alpha);
+            ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc,0), p.flags, new Vector2(1, 1) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * (p.size+(1f-p.frame)*0.1f), p.rotation, 0.5f, 0.5f, 0.5f, alpha);
         }
     }
 

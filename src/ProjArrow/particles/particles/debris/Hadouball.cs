@@ -54,11 +54,11 @@ namespace ProjArrow.particles.particles.debris
 
             // A small core drawn over a copy five times larger, both at the same alpha.
             ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc,0), 0,
-                new Vector2(1f, 1f) * ScrollManager.cannedDepth[0] * 0.2f,
+                new Vector2(1f, 1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * 0.2f,
                 p.rotation,1,1,1,alpha
                 );
             ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), 0,
-                            new Vector2(1f, 1f) * ScrollManager.cannedDepth[0] * 1f,
+                            new Vector2(1f, 1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * 1f,
                             p.rotation, 1, 1, 1, alpha
                             );
             base.Draw(p, brite);

@@ -63,7 +63,7 @@ namespace ProjArrow.particles.particles.debris
             // Streak length scales with speed: size 500 gives 0.5. Width is fixed at 0.1 and alpha
             // at 40%.
             ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), 0,
-                new Vector2(p.size / 1000f, 0.1f) * ScrollManager.cannedDepth[0],
+                new Vector2(p.size / 1000f, 0.1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR],
                 p.rotation, 1, 1, 1, alpha*0.4f
                 );
             base.Draw(p, brite);

@@ -73,7 +73,7 @@ namespace ProjArrow.particles.particles.gore
             if (scaleadj > 1)
                 scaleadj = 1;
             ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0), p.flags,
-                new Vector2(1f, 1f) * ScrollManager.cannedDepth[0] * p.size,
+                new Vector2(1f, 1f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * p.size,
 
                 p.rotation, 1, 1, 1, scaleadj
                 );

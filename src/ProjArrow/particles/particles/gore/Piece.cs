@@ -80,7 +80,7 @@ namespace ProjArrow.particles.particles.gore
 
             ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc, 0),
                                         p.flags, 
-                                        new Vector2(1,1) * ScrollManager.cannedDepth[0] * p.size,
+                                        new Vector2(1,1) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * p.size,
                                         p.rotation, 
                                         1.0f,
                                         1.0f,

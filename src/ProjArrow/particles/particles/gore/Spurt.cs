@@ -36,7 +36,7 @@ namespace ProjArrow.particles.particles.gore
     public override void Draw(Particle p,float brite)
     {
       // Alpha follows frame, and size grows slightly as frame falls.
-      ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc,0), p.flags, new Vector2(0.55f, 0.55f) * ScrollManager.cannedDepth[0] * (p.size + (1-p.frame)*0.1f), p.rotation, 1, .8f, .8f, p.frame*0.5f);
+      ProjectTower.texturesheet.Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc,0), p.flags, new Vector2(0.55f, 0.55f) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * (p.size + (1-p.frame)*0.1f), p.rotation, 1, .8f, .8f, p.frame*0.5f);
       base.Draw(p,brite);
     }
   }

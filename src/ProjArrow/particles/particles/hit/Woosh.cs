@@ -52,7 +52,7 @@ namespace ProjArrow.particles.particles.hit
       }
 
 
-      Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc), p.flags, new Vector2(srcX, srcY) * ScrollManager.cannedDepth[0] * p.size, p.rotation, 1f, 1f, 1f, at);
+      Textures.tex[1].Draw(ScrollManager.GetScreenLoc(p.loc), p.flags, new Vector2(srcX, srcY) * ScrollManager.cannedDepth[(int)SCROLL_DEPTH.FAR] * p.size, p.rotation, 1f, 1f, 1f, at);
     }
   }
 }
