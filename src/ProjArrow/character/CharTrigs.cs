@@ -66,7 +66,7 @@ namespace ProjArrow.character
                     Vector2 particleLoc = new Vector2(part.location.X * scale, part.location.Y * scale) + loc;
                     Vector2 prtScaling = part.scaling * scale;
                     // mirror when facing the other way
-                    if (face == 1)
+                    if (face == (int)PART_FACE.LEFT)
                     {
                         prtRotation = -prtRotation;
                         // Reflects the part about loc. For loc.X 100, part X 20 and scale 2, the
@@ -76,11 +76,11 @@ namespace ProjArrow.character
                     // True when facing and part flip agree (0 and 0, or 1 and 1). It keeps the X
                     // scaling positive for arcs and particles.
                     bool flipMatchesFace = false;
-                    if (face == 0 && part.flip == 0)
+                    if (face == (int)PART_FACE.RIGHT && part.flip == (int)PART_FLIP.POSITIVE)
                     {
                         flipMatchesFace = true;
                     }
-                    if (face == 1 && part.flip == 1)
+                    if (face == (int)PART_FACE.LEFT && part.flip == (int)PART_FLIP.NEGATIVE)
                     {
                         flipMatchesFace = true;
                     }
@@ -101,18 +101,19 @@ namespace ProjArrow.character
                         continue;
                     }
 
-                    // Triggers 0 to 5 are attacks: a hit arc, an effect particle tagged with the
-                    // trigger index, and a voice. Trigger 15 gets the particle and voice but no
-                    // arc. A positive chargeVal also shakes the screen by that amount.
+                    // Triggers 0 to 5 are attacks, numbered as the Projectile kinds they fire: a hit
+                    // arc, an effect particle tagged with the trigger index, and a voice. Trigger 15
+                    // gets the particle and voice but no arc. A positive chargeVal also shakes the
+                    // screen by that amount.
                     switch (partIdx)
                     {
-                        case 0:
-                        case 1:
-                        case 2:
-                        case 3:
-                        case 4:
-                        case 5:
-                        case 15:
+                        case Projectile.PROJ_CHERRY_CLAW_UP:
+                        case Projectile.PROJ_CHERRY_CLAW_DOWN:
+                        case Projectile.PROJ_SWIRL_UP:
+                        case Projectile.PROJ_SWIRL_DOWN:
+                        case Projectile.PROJ_POMEGRANATE:
+                        case Projectile.PROJ_BLUEBERRY:
+                        case Projectile.PROJ_PINEAPPLE_SWORD_UP:
                             {
 
                                 if (c.update.chargeVal > 0)
@@ -121,16 +122,16 @@ namespace ProjArrow.character
                                 }
                                 switch (partIdx)
                                 {
-                                    case 0:
-                                    case 1:
-                                    case 2:
-                                    case 3:
-                                    case 4:
-                                    case 5:
-                                        HitManager.AddArc(particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, part.rotation, c.ID, Monster.BLOOD_SWOOSH, c.ID);
+                                    case Projectile.PROJ_CHERRY_CLAW_UP:
+                                    case Projectile.PROJ_CHERRY_CLAW_DOWN:
+                                    case Projectile.PROJ_SWIRL_UP:
+                                    case Projectile.PROJ_SWIRL_DOWN:
+                                    case Projectile.PROJ_POMEGRANATE:
+                                    case Projectile.PROJ_BLUEBERRY:
+                                        HitManager.AddArc(particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == (int)PART_FACE.RIGHT ? prtScaling.Y : -prtScaling.Y) * .5f, part.rotation, c.ID, Monster.BLOOD_SWOOSH, c.ID);
                                         break;
                                 }
-                                Game1.pMan.AddParticle(PType.PROJECTILE, particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == 0 ? prtScaling.Y : -prtScaling.Y) * .5f, 0, part.rotation, partIdx, c.ID);
+                                Game1.pMan.AddParticle(PType.PROJECTILE, particleLoc, new Vector2(flipMatchesFace ? prtScaling.X : -prtScaling.X, face == (int)PART_FACE.RIGHT ? prtScaling.Y : -prtScaling.Y) * .5f, 0, part.rotation, partIdx, c.ID);
                                 // Voice by monster type. The players pick by keyIdx 0 to 3, and
                                 // other types play nothing.
                                 switch (c.monsterIdx)

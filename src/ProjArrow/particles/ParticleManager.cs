@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
+using ProjArrow.character;
 
 namespace ProjArrow.particles
 {
@@ -48,7 +49,7 @@ namespace ProjArrow.particles
         public Vector2 GetTrajFromFaceRot(int face, float rotation)
         {
             Vector2 v = new Vector2((float)Math.Cos(rotation), (float)Math.Sin(rotation));
-            return face == 1 ? -v : v;
+            return face == (int)PART_FACE.LEFT ? -v : v;
         }
 
         public void Update()
